@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ChangeToSolo : MonoBehaviour {
+
+    void Start()
+    {
+       
+    }
+
+    void Update()
+    {
+        
+    }
+}

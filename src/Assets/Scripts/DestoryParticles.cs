@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestoryParticles : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        Destroy(gameObject, GetComponent<ParticleSystem>().duration);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlayLoop : MonoBehaviour {
+
+	void Start () {
+		GetComponent<AudioSource> ().Play ();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class QuitGame : MonoBehaviour {
+
+	public void Quit () {
+		Application.Quit ();
+	}
+	
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShootTrigger : MonoBehaviour
+{
+    void OnTriggerExit2D(Collider2D col)
+    {
+        GetComponentInParent<ShootingArmaSolo>().player.GetComponent<SoloArmadillo>().state = States.Curled;
+        GetComponent<BoxCollider2D>().enabled = false;
+    }
+}
