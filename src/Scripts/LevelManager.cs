@@ -8,6 +8,13 @@ public class SecretCollectible
     public bool collected;
 }
 
+[System.Serializable]
+public class Level
+{
+    public string sceneName;
+    public bool unlocked;
+}
+
 /// <summary>
 /// Class for managing levels
 /// </summary>
@@ -99,7 +106,10 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void UnlockLevels()
     {
-
+        for (int i = 0; i < levels.Length; i++)
+        {
+            levels[i].unlocked = i <= levelProgress;
+        }
     }
 
 

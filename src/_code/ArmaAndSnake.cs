@@ -56,6 +56,7 @@ public class ArmaAndSnake : PlayerFormState {
     {
         ropeDistance = Vector3.Distance(player.transform.position, player.snakeRope.transform.position);
         snakePos = new Vector2(player.snakeRope.transform.position.x, player.snakeRope.transform.position.y);
+        player.snakeShot = state != States.Grouped;
 
         switch (state)
         {

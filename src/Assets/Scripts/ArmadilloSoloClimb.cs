@@ -16,6 +16,7 @@ public class ArmadilloSoloClimb: PlayerFormState
         if (Vector3.Distance(player.transform.position, c.GetComponent<ClimbScript>().points[0].transform.position) > Vector3.Distance(player.transform.position, c.GetComponent<ClimbScript>().points[1].transform.position))
         {
             player.ChangeState(new Armadillo(player));
+            return;
         }
         player.transform.position = player.climbObject.GetComponent<ClimbScript>().points[0].transform.position;
         player.move = 0;

@@ -34,7 +34,7 @@ public class ClimbScript : MonoBehaviour {
 				
 			}
 			} else {
-				if(soloArma.state == SoloArmadillo.armaState.Armadillo){
+				if(soloArma.state == States.Walking){
 					soloArma.vine = this.gameObject;
 					soloArma.climbable = true;
 				}
@@ -54,7 +54,7 @@ void OnTriggerExit2D (Collider2D col) {
 						
 					}
 			} else {
-					if(soloArma.state == SoloArmadillo.armaState.Armadillo){
+					if(soloArma.state == States.Walking){
 						soloArma.vine = null;
 						soloArma.climbable = false;
 					}

@@ -74,6 +74,7 @@ public class PlayerC : MonoBehaviour
     private void Awake () 
 	{
         rigi = GetComponent<Rigidbody2D>();
+        animator = GetComponent<Animator>();
         armaJoint = GetComponent<HingeJoint2D>();
         dS = GetComponent<DeathScript>();
         audio = GetComponent<AudioSource>();
