@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class StartTests : Play
+{
+    [Fact]
+    public void StartOpensTheMenuPlaysALevelAndSavesTheProgress()
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { saves });
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        string text = output.ToString();
+        Assert.Contains("loaded Save1.xml: lives 5, collectibles 0, level progress 3", text);
+        Assert.Contains("collectibles 1, checkpoint passed True", text);
+        Assert.Contains("the opossum, which is beaten", text);
+        Assert.Contains("as ArmaAndSnake, board shows 0:04 and 1 collected, Save1.xml level progress 4", text);
+        Assert.Contains("end: active scene worldMap, no script errors", text);
+    }
+}
