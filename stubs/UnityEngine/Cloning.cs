@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: what Unity's serializer does for components, here by reflection.
+// A stand-in for Unity's engine API: what Unity's serializer does for components, here by reflection.
 // A new component gets empty arrays, lists, strings and [Serializable] objects in its serialized fields;
 // Instantiate copies the serialized fields of a whole hierarchy, pointing references inside it at the clone.
 using System;

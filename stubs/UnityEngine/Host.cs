@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: the player loop and the engine's static services (Time, Input, Application,
+// A stand-in for Unity's engine API: the player loop and the engine's static services (Time, Input, Application,
 // Screen, PlayerPrefs, Debug, SceneManager). Host is the part that Unity's editor and player do: the start and the
 // tests use it to open a scene, hold keys and run frames. It renders nothing; the sounds it would play are listed.
 using System;

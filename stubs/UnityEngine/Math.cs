@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: vectors, rotations, colours, rectangles, bounds, layer masks, curves and math helpers.
+// A stand-in for Unity's engine API: vectors, rotations, colours, rectangles, bounds, layer masks, curves and math helpers.
 using System;
 
 namespace UnityEngine

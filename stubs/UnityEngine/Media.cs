@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: animation, sound, particles, cameras, lights, renderers and immediate-mode GUI.
+// A stand-in for Unity's engine API: animation, sound, particles, cameras, lights, renderers and immediate-mode GUI.
 // They keep what the scripts set and draw nothing; a sound plays for its clip's length and is listed in Host.Sounds.
 using System;
 using System.Collections.Generic;

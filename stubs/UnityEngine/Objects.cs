@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: objects, game objects, components and behaviours.
+// A stand-in for Unity's engine API: objects, game objects, components and behaviours.
 // Written from what the game's scripts call; the host loop that drives them is in Host.cs.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: 2D physics. Bodies move by their velocity under gravity; colliders are boxes,
+// A stand-in for Unity's engine API: 2D physics. Bodies move by their velocity under gravity; colliders are boxes,
 // circles and edges, tested by their bounds (circles as circles); a dynamic body is pushed out of what it enters.
 // Trigger and collision messages, raycasts and casts answer from the colliders in the scene, as Box2D's would.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: the transform hierarchy (local and world position, rotation and scale).
+// A stand-in for Unity's engine API: the transform hierarchy (local and world position, rotation and scale).
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: events, the UI components and the event system. They keep what is set;
+// A stand-in for Unity's engine API: events, the UI components and the event system. They keep what is set;
 // a Button's onClick and a Slider's onValueChanged call their listeners, as the UI does when the player uses them.
 using System.Collections.Generic;
 using UnityEngine.Events;
