@@ -11,8 +11,11 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // The layers of the game's scenes
-    public const int Ground = 8, Player = 10, Snake = 11, Swing = 12, Action = 13, Collectible = 14, Enemy = 15, Slippery = 16, GroundCheck = 17;
+    /// <summary>The layers of the game's scenes.</summary>
+    public static class Layer
+    {
+        public const int Ground = 8, Player = 10, Snake = 11, Swing = 12, Action = 13, Collectible = 14, Enemy = 15, Slippery = 16, GroundCheck = 17;
+    }
     public static readonly string[] Scenes = { "mainMenu", "worldMap", "jungle1", "jungle2", "jungle3" };
 
     public static void Main(string[] args)
@@ -35,6 +38,10 @@ public static class Program
         Host.Frame();
         LevelManager.instance.thisLevelIndex = 4; // as the world map sets it for the level it opens
         PlayerC player = DuoLevel();
+        Collectible(3, 0.5f);
+        Checkpoint(6);
+        Opossum(17);
+        Goal(30);
         Host.Frame();
         Console.WriteLine("level: " + SceneManager.GetActiveScene().name + " opened, player at " + player.transform.position + " as " + player.currentState.GetType().Name);
 
@@ -104,7 +111,7 @@ public static class Program
         return Make("Menu", 0, 0, "Untagged", 0, typeof(Animator), typeof(DataLoadHandler)).GetComponent<DataLoadHandler>();
     }
 
-    /// <summary>A duo level: camera, HUD, board, ground, the armadillo with the snake, a collectible, a checkpoint, an opossum and the goal.</summary>
+    /// <summary>A duo level: camera, HUD, respawn, the end-of-level board, ground and the armadillo with the snake.</summary>
     public static PlayerC DuoLevel()
     {
         GameObject checkpointPrefab = Host.Prefab(Make("StartingCheckpoint", 0, 0));
@@ -122,39 +129,60 @@ public static class Program
         Text amount = Make("Amount", 0, 0, "Untagged", 0, typeof(Text)).GetComponent<Text>();
         time.transform.parent = amount.transform.parent = scoreboard.transform;
         board.GetComponent<TimerScore>().Set("scoreboard", scoreboard).Set("timeText", time).Set("amountText", amount);
-        Make("Ground", 0, -0.5f, "Ground", Ground).Box<BoxCollider2D>(400, 1, false);
+        Make("Ground", 0, -0.5f, "Ground", Layer.Ground).Box<BoxCollider2D>(400, 1, false);
 
-        GameObject arma = Make("Armadillo", 0, 0.5f, "Armadillo", Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D), typeof(DistanceJoint2D), typeof(AudioSource), typeof(Animator), typeof(DeathScript), typeof(PlayerGetHit), typeof(PlayerC));
-        GameObject groundCheck = Make("GroundCheck", 0, -0.05f, "Untagged", GroundCheck);
+        GameObject arma = Make("Armadillo", 0, 0.5f, "Armadillo", Layer.Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D), typeof(DistanceJoint2D), typeof(AudioSource), typeof(Animator), typeof(DeathScript), typeof(PlayerGetHit), typeof(PlayerC));
+        GameObject groundCheck = Make("GroundCheck", 0, -0.05f, "Untagged", Layer.GroundCheck);
         groundCheck.Box<BoxCollider2D>(0.8f, 0.2f, true);
         groundCheck.transform.parent = arma.transform;
-        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(GroundCheck, layer);
+        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(Layer.GroundCheck, layer);
+        arma.GetComponent<Rigidbody2D>().gravityScale = 4;
         arma.GetComponent<DeathScript>().Set("checkpointInstantiate", checkpointPrefab).Set("mixer", new AudioMixer());
-        arma.GetComponent<PlayerC>().Set("whatIsGround", (LayerMask)(1 << Ground)).Set("whatIsSlippery", (LayerMask)(1 << Slippery)).Set("swingMask", (LayerMask)(1 << Swing))
-            .Set("enemyMask", (LayerMask)(1 << Enemy)).Set("actionMask", (LayerMask)(1 << Action)).Set("collectibleMask", (LayerMask)(1 << Collectible))
+        arma.GetComponent<PlayerC>().Set("whatIsGround", (LayerMask)(1 << Layer.Ground)).Set("whatIsSlippery", (LayerMask)(1 << Layer.Slippery)).Set("swingMask", (LayerMask)(1 << Layer.Swing))
+            .Set("enemyMask", (LayerMask)(1 << Layer.Enemy)).Set("actionMask", (LayerMask)(1 << Layer.Action)).Set("collectibleMask", (LayerMask)(1 << Layer.Collectible))
             .Set("maxFrictionMaterial", new PhysicsMaterial2D()).Set("zeroFrictionMaterial", new PhysicsMaterial2D());
-        Make("Snake", 0, 0.5f, "Snake", Snake, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(Following));
-        GameObject rope = Make("SnakeRope", 0, 0.5f, "SnakeRope", Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Animator), typeof(HitScript), typeof(SnakePartArray));
+        Make("Snake", 0, 0.5f, "Snake", Layer.Snake, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(Following));
+        GameObject rope = Make("SnakeRope", 0, 0.5f, "SnakeRope", Layer.Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Animator), typeof(HitScript), typeof(SnakePartArray));
         for (int i = 0; i < 4; i++)
         {
-            GameObject part = Make("Part" + i, 0, 0.5f, "Untagged", Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(PositionScript));
+            GameObject part = Make("Part" + i, 0, 0.5f, "Untagged", Layer.Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(PositionScript));
             part.transform.parent = rope.transform;
             part.transform.localPosition = new Vector3(-i, 0);
             part.GetComponent<Rigidbody2D>().isKinematic = true;
         }
         cam.AddComponent<ScrollingCamera2D>().Set("backP", back).Set("frontP", front).Target = arma.transform;
 
-        GameObject collectible = Make("Collectible", 3, 0.5f, "Untagged", Collectible, typeof(SpriteRenderer), typeof(AudioSource), typeof(CollectibleScript));
+        return arma.GetComponent<PlayerC>();
+    }
+
+    public static CollectibleScript Collectible(float x, float y)
+    {
+        GameObject collectible = Make("Collectible", x, y, "Untagged", Layer.Collectible, typeof(SpriteRenderer), typeof(AudioSource), typeof(CollectibleScript));
         collectible.Box<CircleCollider2D>(0.6f, 0, true);
-        collectible.GetComponent<CollectibleScript>().value = 1;
-        GameObject sparkle = Make("Sparkle", 3, 0.5f, "Untagged", 0, typeof(ParticleSystem));
+        GameObject sparkle = Make("Sparkle", x, y, "Untagged", 0, typeof(ParticleSystem));
         sparkle.GetComponent<ParticleSystem>().startLifetime = 0.5f;
         sparkle.transform.parent = collectible.transform;
-        Make("Checkpoint", 6, 1, "Untagged", 0, typeof(Animator), typeof(AudioSource), typeof(CheckpointScript)).Box<BoxCollider2D>(1, 4, true);
-        GameObject opossum = Make("Opossum", 17, 0.5f, "Enemy", Enemy, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(CharacterSoundScript), typeof(EnemyHit), typeof(Opossum));
+        return collectible.GetComponent<CollectibleScript>().Set("value", 1);
+    }
+
+    public static CheckpointScript Checkpoint(float x)
+    {
+        GameObject checkpoint = Make("Checkpoint", x, 1, "Untagged", 0, typeof(Animator), typeof(AudioSource), typeof(CheckpointScript));
+        checkpoint.Box<BoxCollider2D>(1, 4, true);
+        return checkpoint.GetComponent<CheckpointScript>();
+    }
+
+    public static Opossum Opossum(float x)
+    {
+        GameObject opossum = Make("Opossum", x, 0.5f, "Enemy", Layer.Enemy, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(CharacterSoundScript), typeof(EnemyHit), typeof(Opossum));
         opossum.Box<BoxCollider2D>(1.5f, 1, false);
-        opossum.GetComponent<Opossum>().Set("animator", opossum.GetComponent<Animator>()).Set("roamSpeed", 1f).Set("player", (LayerMask)(1 << Player));
-        Make("Goal", 30, 1, "Untagged", 0, typeof(LevelChange)).Box<BoxCollider2D>(1, 4, true);
-        return arma.GetComponent<PlayerC>();
+        return opossum.GetComponent<Opossum>().Set("animator", opossum.GetComponent<Animator>()).Set("roamSpeed", 1f).Set("player", (LayerMask)(1 << Layer.Player));
+    }
+
+    public static LevelChange Goal(float x)
+    {
+        GameObject goal = Make("Goal", x, 1, "Untagged", 0, typeof(LevelChange));
+        goal.Box<BoxCollider2D>(1, 4, true);
+        return goal.GetComponent<LevelChange>();
     }
 }
