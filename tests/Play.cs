@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,17 @@ public abstract class Play : IDisposable
         Directory.Delete(saves, true);
         Assert.Empty(errors);
     }
+
+    /// <summary>Runs frames until the condition holds, for at most the given game time; says whether it came.</summary>
+    protected static bool Until(Func<bool> condition, float seconds = 10)
+    {
+        for (int i = 0; i < seconds * 50 && !condition(); i++) Host.Frame();
+        return condition();
+    }
+
+    protected static int Count(string name) { return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == name); }
+    protected static LayerMask Mask(int layer) { return 1 << layer; }
+    protected static AudioClip[] Clips(int count) { return Enumerable.Range(0, count).Select(i => new AudioClip("clip" + i)).ToArray(); }
 
     protected static void Seconds(float seconds) { Host.Frame((int)Math.Round(seconds * 50)); }
 

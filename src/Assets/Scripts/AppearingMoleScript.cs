@@ -89,7 +89,7 @@ public class AppearingMoleScript : MonoBehaviour {
 			player.GetComponent<Rigidbody2D>().AddForce(forceVector*force, ForceMode2D.Impulse);
 			
 		} else {
-			aS.PlayOneShot(hit);
+			aS.PlayOneShot(miss);
 		}
 		timer = 0;
 		state = States.Hiding;
