@@ -40,7 +40,7 @@ public static class Program
         PlayerC player = DuoLevel();
         Collectible(3, 0.5f);
         Checkpoint(6);
-        Opossum(17);
+        Opossum(14.5f);
         Goal(30);
         Host.Frame();
         Console.WriteLine("level: " + SceneManager.GetActiveScene().name + " opened, player at " + player.transform.position + " as " + player.currentState.GetType().Name);
@@ -132,9 +132,11 @@ public static class Program
         Make("Ground", 0, -0.5f, "Ground", Layer.Ground).Box<BoxCollider2D>(400, 1, false);
 
         GameObject arma = Make("Armadillo", 0, 0.5f, "Armadillo", Layer.Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D), typeof(DistanceJoint2D), typeof(AudioSource), typeof(Animator), typeof(DeathScript), typeof(PlayerGetHit), typeof(PlayerC));
+        arma.transform.localScale = new Vector3(0.4f, 0.4f, 1);
+        arma.GetComponent<CircleCollider2D>().radius = 1.25f;
         GameObject groundCheck = Make("GroundCheck", 0, -0.05f, "Untagged", Layer.GroundCheck);
-        groundCheck.Box<BoxCollider2D>(0.8f, 0.2f, true);
         groundCheck.transform.parent = arma.transform;
+        groundCheck.Box<BoxCollider2D>(2, 0.5f, true);
         for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(Layer.GroundCheck, layer);
         arma.GetComponent<Rigidbody2D>().gravityScale = 4;
         arma.GetComponent<DeathScript>().Set("checkpointInstantiate", checkpointPrefab).Set("mixer", new AudioMixer());
@@ -143,12 +145,18 @@ public static class Program
             .Set("maxFrictionMaterial", new PhysicsMaterial2D()).Set("zeroFrictionMaterial", new PhysicsMaterial2D());
         Make("Snake", 0, 0.5f, "Snake", Layer.Snake, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(Following));
         GameObject rope = Make("SnakeRope", 0, 0.5f, "SnakeRope", Layer.Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Animator), typeof(HitScript), typeof(SnakePartArray));
+        Rigidbody2D previous = rope.GetComponent<Rigidbody2D>();
         for (int i = 0; i < 4; i++)
         {
             GameObject part = Make("Part" + i, 0, 0.5f, "Untagged", Layer.Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(PositionScript));
             part.transform.parent = rope.transform;
             part.transform.localPosition = new Vector3(-i, 0);
             part.GetComponent<Rigidbody2D>().isKinematic = true;
+            HingeJoint2D link = part.GetComponent<HingeJoint2D>();
+            link.connectedBody = previous;
+            link.anchor = new Vector2(i == 0 ? 0 : 0.5f, 0);
+            link.connectedAnchor = new Vector2(i == 0 ? 0 : -0.5f, 0);
+            previous = part.GetComponent<Rigidbody2D>();
         }
         cam.AddComponent<ScrollingCamera2D>().Set("backP", back).Set("frontP", front).Target = arma.transform;
 

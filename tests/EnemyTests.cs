@@ -144,4 +144,129 @@ public class EnemyTests : Play
         Assert.Equal(new Vector3(10, 6), spider.transform.position);
         Assert.Equal(2, spider.GetComponent<HangingEnemy>().moveY);
     }
+
+    [Fact]
+    public void AnOpossumRushesThePlayerItSeesUnlessBalledAndDiesWhenHitOffGuard()
+    {
+        Opossum rusher = Opossum(-7);
+        rusher.GetComponent<CharacterSoundScript>().audioClips = Clips(1);
+        GameManager.instance.invulnerable = true;
+        Seconds(0.5f);
+        Assert.False(rusher.GetComponent<Animator>().GetBool("attack"));
+        GameManager.instance.invulnerable = false;
+        Seconds(0.2f);
+        Assert.True(rusher.GetComponent<Animator>().GetBool("attack"));
+        Assert.True(rusher.transform.position.x > -5);
+        rusher.GetComponent<EnemyHit>().Hit = true;
+        Host.Frame();
+        Assert.False(rusher.GetComponent<EnemyHit>().Hit);
+        Opossum idle = Opossum(20);
+        Host.Frame();
+        idle.GetComponent<EnemyHit>().Hit = true;
+        Host.Frame();
+        Assert.True(idle.GetComponent<Animator>().GetBool("dead"));
+        Seconds(1.6f);
+        Assert.False(idle.gameObject.activeSelf);
+        Assert.True(rusher.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheOtherOpossumPatrolsRushesWhenItSeesThePlayerAndDiesWhenHitOffGuard()
+    {
+        GameObject go = Make("Opossum", -5, 0.5f, "Enemy", Layer.Enemy, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(AudioSource), typeof(CharacterSoundScript), typeof(EnemyHit), typeof(OpossumScript));
+        go.Box<BoxCollider2D>(1.5f, 1, false);
+        go.GetComponent<CharacterSoundScript>().audioClips = Clips(1);
+        OpossumScript opossum = go.GetComponent<OpossumScript>();
+        opossum.distance = 1;
+        opossum.move = 2;
+        opossum.chaseSpeed = 8;
+        opossum.giveUpSpeed = 2;
+        opossum.player = Mask(Layer.Player);
+        opossum.animator = go.GetComponent<Animator>();
+        GameManager.instance.invulnerable = true;
+        Seconds(2);
+        Assert.InRange(go.transform.position.x, -6.1f, -3.9f);
+        Assert.False(opossum.animator.GetBool("Attack"));
+        GameManager.instance.invulnerable = false;
+        Until(() => opossum.invulnerable, 3);
+        Assert.True(opossum.animator.GetBool("Attack"));
+        go.GetComponent<EnemyHit>().Hit = true;
+        Host.Frame();
+        Assert.Equal(1, opossum.hp);
+        player.transform.position = new Vector3(-30, 0.5f);
+        Assert.True(Until(() => !opossum.invulnerable, 3));
+        go.GetComponent<EnemyHit>().Hit = true;
+        Host.Frame();
+        Assert.True(go.GetComponent<SpriteRenderer>().flipY);
+        Seconds(1.6f);
+        Assert.False(go.activeSelf);
+    }
+
+    [Fact]
+    public void TheMountainGoatPatrolsSeesThePlayerWindsUpChargesAndRamsItAway()
+    {
+        GameObject goat = Make("Goat", 8, 0.5f, "Neutral", Layer.Enemy, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(CharacterSoundScript), typeof(SetGrounded), typeof(MountainGoat));
+        goat.Box<BoxCollider2D>(1.5f, 1, false);
+        GameObject head = Make("Head", 8, 0.5f, "Neutral", Layer.Enemy);
+        head.transform.parent = goat.transform;
+        goat.GetComponent<CharacterSoundScript>().audioClips = Clips(7);
+        goat.GetComponent<SetGrounded>().Set("whatIsGround", Mask(Layer.Ground));
+        MountainGoat script = goat.GetComponent<MountainGoat>().Set("headCollider", head.Box<BoxCollider2D>(2, 1.2f, true)).Set("force", 15f);
+        script.distance = 1;
+        script.move = 2;
+        script.chaseSpeed = 12;
+        script.playerMask = Mask(Layer.Player);
+        Animator animator = goat.GetComponent<Animator>();
+        Assert.True(Until(() => animator.GetBool("prepare"), 2));
+        Assert.True(goat.transform.localScale.x < 0);
+        Seconds(2.5f);
+        Assert.False(animator.GetBool("playerSeen"));
+        Assert.True(Until(() => player.bounced, 2));
+        Assert.True(animator.GetBool("playerSeen"));
+        Assert.True(player.rigi.velocity.x < -5 && player.rigi.velocity.y > 5);
+        Make("Respawn", goat.transform.position.x, 1, "Respawn").Box<BoxCollider2D>(2, 2, true);
+        Seconds(0.5f);
+        float x = goat.transform.position.x;
+        Seconds(0.5f);
+        Assert.InRange(goat.transform.position.x, x + 0.9f, x + 1.1f);
+    }
+
+    [Fact]
+    public void TheMotherOwlReleasesOwletsThatKnockThePlayerOffASwingAndDie()
+    {
+        GameObject owlet = Make("Owlet", 0, 0, "Enemy", 0, typeof(Rigidbody2D), typeof(AudioSource), typeof(FacePlayer), typeof(Owling));
+        owlet.GetComponent<Rigidbody2D>().gravityScale = 0;
+        owlet.Box<CircleCollider2D>(1, 0, true);
+        owlet.AddComponent<SpriteRenderer>();
+        Make("Feathers", 0, 0, "Untagged", 0, typeof(ParticleSystem)).transform.parent = owlet.transform;
+        GameObject owl = Make("MotherOwl", 4, 5, "Untagged", 0, typeof(Animator), typeof(AudioSource), typeof(MotherOwl));
+        owl.GetComponent<MotherOwl>().Set("owlingInstantiate", Host.Prefab(owlet)).Set("audioClips", Clips(5));
+        Make("Branch", 4.5f, 3.8f, "Untagged", Layer.Swing).Box<BoxCollider2D>(1, 1, false);
+        Host.Press("Jump");
+        Host.Frame(2);
+        Host.Send(player.gameObject, "SetSnakeRope");
+        Assert.True(Until(() => player.currentState is SnakeSwinging, 1));
+        Host.Frame();
+        Assert.True(owl.GetComponent<Animator>().GetBool("release"));
+        Host.Send(owl, "ReleaseOwlings");
+        Assert.Equal(5, Count("Owlet(Clone)"));
+        Assert.True(Until(() => player.bounced, 10));
+        Assert.IsType<ArmaAndSnake>(player.currentState);
+        Seconds(2.1f);
+        Assert.True(Count("Owlet(Clone)") < 5);
+    }
+
+    [Fact]
+    public void TheFountainThrowsFireballsThatBurstOnTheArmadilloAndKillIt()
+    {
+        GameObject fireball = Make("Fireball", 0, 0, "Fireball", 0, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(SmallFireballScript));
+        fireball.Box<CircleCollider2D>(8, 0, false);
+        Make("Fountain", 0, 0.5f, "Untagged", 0, typeof(SpawnFireballs)).GetComponent<SpawnFireballs>().Set("fireballInstantiate", Host.Prefab(fireball)).interval = 1;
+        Seconds(2.1f);
+        Assert.Equal(1, Count("Fireball(Clone)"));
+        Assert.True(GameObject.Find("Fireball(Clone)").GetComponent<Animator>().GetBool("dead"));
+        Assert.True(player.dS.dying);
+        Seconds(1);
+        Assert.Equal(1, Count("Fireball(Clone)"));
+    }
 }

@@ -38,14 +38,14 @@ public class PlayerTests : Play
     [Fact]
     public void TheWhipHitsAnEnemyPicksUpACollectibleThenHoldsAnActionObjectUntilJump()
     {
-        EnemyHit enemy = Thing("Bat", 6, 0.5f, Program.Layer.Enemy, typeof(EnemyHit)).GetComponent<EnemyHit>();
-        Program.Collectible(6.5f, 0.5f);
+        EnemyHit enemy = Thing("Bat", 2.5f, 0.5f, Program.Layer.Enemy, typeof(EnemyHit)).GetComponent<EnemyHit>();
+        Program.Collectible(3, 0.5f);
         Host.Frame();
         Tap("Fire1");
         Seconds(0.2f);
         Assert.True(enemy.Hit);
         Assert.Equal(1, GameManager.instance.collectibles);
-        IsGrabbed vine = Thing("Vine", 6, 0.5f, Program.Layer.Action, typeof(IsGrabbed)).GetComponent<IsGrabbed>();
+        IsGrabbed vine = Thing("Vine", 2.5f, 0.5f, Program.Layer.Action, typeof(IsGrabbed)).GetComponent<IsGrabbed>();
         Object.Destroy(enemy.gameObject);
         Seconds(0.2f);
         Tap("Fire1");
@@ -61,8 +61,8 @@ public class PlayerTests : Play
     [Fact]
     public void TheSwingThrowLatchesOnClimbsTheSnakeAndLetsGo()
     {
-        GameObject branch = Thing("Branch", 6, 1.5f, Program.Layer.Swing, typeof(SwingActive), typeof(WobbleScript));
-        Program.Make("Leaves", 6, 1.5f, "Untagged", 0, typeof(ParticleSystem)).transform.parent = branch.transform;
+        GameObject branch = Thing("Branch", 3, 1.5f, Program.Layer.Swing, typeof(SwingActive), typeof(WobbleScript));
+        Program.Make("Leaves", 3, 1.5f, "Untagged", 0, typeof(ParticleSystem)).transform.parent = branch.transform;
         Host.Press("Jump");
         Seconds(0.2f);
         Assert.IsType<SnakeSwinging>(player.currentState);
@@ -123,8 +123,8 @@ public class PlayerTests : Play
     [Fact]
     public void ALeafSpringLaunchesThePlayerAfterEnoughPullsWhileHeld()
     {
-        GameObject stem = Program.Make("Stem", 6, 0.5f);
-        GameObject leaf = Thing("Leaf", 6, 0.5f, Program.Layer.Action, typeof(IsGrabbed), typeof(AudioSource), typeof(Animator), typeof(LeafSpring));
+        GameObject stem = Program.Make("Stem", 2.5f, 0.5f);
+        GameObject leaf = Thing("Leaf", 2.5f, 0.5f, Program.Layer.Action, typeof(IsGrabbed), typeof(AudioSource), typeof(Animator), typeof(LeafSpring));
         leaf.transform.parent = stem.transform;
         leaf.GetComponent<LeafSpring>().Set("direction", new Vector2(0, 20)).button = new GameObject("Button");
         Host.Frame();

@@ -230,6 +230,10 @@ namespace UnityEngine
                 body.force = Vector2.zero;
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
+            for (int pass = 0; pass < 4; pass++)
+            {
+                foreach (Object o in Host.LiveObjects(typeof(HingeJoint2D))) Pin((HingeJoint2D)o);
+            }
             List<Collider2D> all = Colliders(~0);
             for (int i = 0; i < all.Count; i++)
             {
@@ -260,16 +264,26 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A hinge holds its anchor on the connected body's anchor (or on that point of the world).</summary>
+        static void Pin(HingeJoint2D joint)
+        {
+            Rigidbody2D body = joint.GetComponent<Rigidbody2D>();
+            if (!joint.enabled || !Dynamic(body)) return;
+            Vector2 target = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
+            Vector2 drift = target - (Vector2)joint.transform.TransformPoint(joint.anchor);
+            if (drift.sqrMagnitude < 1e-8f) return;
+            body.transform.position += (Vector3)drift;
+            Vector2 n = drift.normalized;
+            body.velocity -= n * Vector2.Dot(body.velocity, n);
+        }
+
         static void Separate(Collider2D a, Collider2D b)
         {
             Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
             if (a.isTrigger || b.isTrigger || ra == rb || ignored[a.gameObject.layer, b.gameObject.layer]) return;
             if (!Dynamic(ra) && !Dynamic(rb)) return;
-            Bounds x = a.bounds, y = b.bounds;
-            float dx = Math.Min(x.max.x, y.max.x) - Math.Max(x.min.x, y.min.x);
-            float dy = Math.Min(x.max.y, y.max.y) - Math.Max(x.min.y, y.min.y);
-            if (dx <= 0 || dy <= 0 || Overlap(a, b) <= 0) return;
-            Vector2 push = dy <= dx ? new Vector2(0, x.center.y >= y.center.y ? dy : -dy) : new Vector2(x.center.x >= y.center.x ? dx : -dx, 0);
+            Vector2 push = Penetration(a, b);
+            if (push == Vector2.zero) return;
             if (Dynamic(ra) && Dynamic(rb))
             {
                 Move(ra, push / 2);
@@ -277,6 +291,20 @@ namespace UnityEngine
             }
             else if (Dynamic(ra)) Move(ra, push);
             else Move(rb, -push);
+        }
+
+        /// <summary>How far, and which way, a must move to leave b.</summary>
+        static Vector2 Penetration(Collider2D a, Collider2D b)
+        {
+            float depth = Overlap(a, b);
+            if (depth <= 0) return Vector2.zero;
+            bool ca = a.Circle(out Vector2 pa, out float ra), cb = b.Circle(out Vector2 pb, out float rb);
+            Vector2 away = ca && cb ? pa - pb : ca ? pa - Closest(b.bounds, pa) : cb ? Closest(a.bounds, pb) - pb : Vector2.zero;
+            if (away.sqrMagnitude > 1e-8f) return away.normalized * depth;
+            Bounds x = a.bounds, y = b.bounds;
+            float dx = Math.Min(x.max.x, y.max.x) - Math.Max(x.min.x, y.min.x);
+            float dy = Math.Min(x.max.y, y.max.y) - Math.Max(x.min.y, y.min.y);
+            return dy <= dx ? new Vector2(0, x.center.y >= y.center.y ? dy : -dy) : new Vector2(x.center.x >= y.center.x ? dx : -dx, 0);
         }
 
         static void Move(Rigidbody2D body, Vector2 push)
