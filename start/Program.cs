@@ -40,7 +40,7 @@ public static class Program
         PlayerC player = DuoLevel();
         Collectible(3, 0.5f);
         Checkpoint(6);
-        Opossum(14.5f);
+        Opossum(13.5f);
         Goal(30);
         Host.Frame();
         Console.WriteLine("level: " + SceneManager.GetActiveScene().name + " opened, player at " + player.transform.position + " as " + player.currentState.GetType().Name);
@@ -142,7 +142,7 @@ public static class Program
         arma.GetComponent<DeathScript>().Set("checkpointInstantiate", checkpointPrefab).Set("mixer", new AudioMixer());
         arma.GetComponent<PlayerC>().Set("whatIsGround", (LayerMask)(1 << Layer.Ground)).Set("whatIsSlippery", (LayerMask)(1 << Layer.Slippery)).Set("swingMask", (LayerMask)(1 << Layer.Swing))
             .Set("enemyMask", (LayerMask)(1 << Layer.Enemy)).Set("actionMask", (LayerMask)(1 << Layer.Action)).Set("collectibleMask", (LayerMask)(1 << Layer.Collectible))
-            .Set("maxFrictionMaterial", new PhysicsMaterial2D()).Set("zeroFrictionMaterial", new PhysicsMaterial2D());
+            .Set("maxFrictionMaterial", new PhysicsMaterial2D { friction = 1 }).Set("zeroFrictionMaterial", new PhysicsMaterial2D { friction = 0 });
         Make("Snake", 0, 0.5f, "Snake", Layer.Snake, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(Following));
         GameObject rope = Make("SnakeRope", 0, 0.5f, "SnakeRope", Layer.Snake, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Animator), typeof(HitScript), typeof(SnakePartArray));
         Rigidbody2D previous = rope.GetComponent<Rigidbody2D>();

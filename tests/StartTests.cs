@@ -22,7 +22,7 @@ public class StartTests : Play
         Assert.Contains("loaded Save1.xml: lives 5, collectibles 0, level progress 3", text);
         Assert.Contains("collectibles 1, checkpoint passed True", text);
         Assert.Contains("the opossum, which is beaten", text);
-        Assert.Contains("as ArmaAndSnake, board shows 0:04 and 1 collected, Save1.xml level progress 4", text);
+        Assert.Contains("as ArmaAndSnake, board shows 0:05 and 1 collected, Save1.xml level progress 4", text);
         Assert.Contains("end: active scene worldMap, no script errors", text);
     }
 }

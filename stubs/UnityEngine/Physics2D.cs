@@ -37,7 +37,10 @@ namespace UnityEngine
         }
     }
 
-    public sealed class PhysicsMaterial2D : Object { }
+    public sealed class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f;
+    }
 
     public class Collider2D : Behaviour
     {
@@ -176,6 +179,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0, -9.81f);
         internal static List<Contact> contacts = new List<Contact>();
+        static float step;
         static readonly bool[,] ignored = new bool[32, 32];
 
         internal static void ResetWorld()
@@ -223,6 +227,7 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
+            step = dt;
             foreach (Object o in Host.LiveObjects(typeof(Rigidbody2D)))
             {
                 Rigidbody2D body = (Rigidbody2D)o;
@@ -284,14 +289,17 @@ namespace UnityEngine
             if (!Dynamic(ra) && !Dynamic(rb)) return;
             Vector2 push = Penetration(a, b);
             if (push == Vector2.zero) return;
+            float friction = (float)Math.Sqrt(Friction(a) * Friction(b));
             if (Dynamic(ra) && Dynamic(rb))
             {
-                Move(ra, push / 2);
-                Move(rb, -push / 2);
+                Move(ra, push / 2, friction);
+                Move(rb, -push / 2, friction);
             }
-            else if (Dynamic(ra)) Move(ra, push);
-            else Move(rb, -push);
+            else if (Dynamic(ra)) Move(ra, push, friction);
+            else Move(rb, -push, friction);
         }
+
+        static float Friction(Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.friction : 0.4f; }
 
         /// <summary>How far, and which way, a must move to leave b.</summary>
         static Vector2 Penetration(Collider2D a, Collider2D b)
@@ -307,11 +315,13 @@ namespace UnityEngine
             return dy <= dx ? new Vector2(0, x.center.y >= y.center.y ? dy : -dy) : new Vector2(x.center.x >= y.center.x ? dx : -dx, 0);
         }
 
-        static void Move(Rigidbody2D body, Vector2 push)
+        /// <summary>Moves a body out of what it entered; resting on it, the body is slowed by friction.</summary>
+        static void Move(Rigidbody2D body, Vector2 push, float friction)
         {
             body.transform.position += (Vector3)push;
             if (push.x * body.velocity.x < 0) body.velocity.x = 0;
             if (push.y * body.velocity.y < 0) body.velocity.y = 0;
+            if (push.y > 0.7f * push.magnitude) body.velocity.x = Mathf.MoveTowards(body.velocity.x, 0, friction * Math.Abs(gravity.y * body.gravityScale) * step);
         }
 
         static void Notify(Contact c, string phase)
