@@ -111,12 +111,9 @@ public static class Program
         return Make("Menu", 0, 0, "Untagged", 0, typeof(Animator), typeof(DataLoadHandler)).GetComponent<DataLoadHandler>();
     }
 
-    /// <summary>A duo level: camera, HUD, respawn, the end-of-level board, ground and the armadillo with the snake.</summary>
-    public static PlayerC DuoLevel()
+    /// <summary>What a level holds around its player: the camera following it, HUD, respawn handler, end-of-level board and ground.</summary>
+    public static void Level(Transform player)
     {
-        GameObject checkpointPrefab = Host.Prefab(Make("StartingCheckpoint", 0, 0));
-        checkpointPrefab.Box<BoxCollider2D>(1, 4, true);
-
         GameObject cam = Make("Main Camera", 0, 2, "MainCamera", 0, typeof(Camera), typeof(Fading));
         Camera back = Make("BackCamera", 0, 0, "Untagged", 0, typeof(Camera)).GetComponent<Camera>();
         Camera front = Make("FrontCamera", 0, 0, "Untagged", 0, typeof(Camera)).GetComponent<Camera>();
@@ -130,16 +127,35 @@ public static class Program
         time.transform.parent = amount.transform.parent = scoreboard.transform;
         board.GetComponent<TimerScore>().Set("scoreboard", scoreboard).Set("timeText", time).Set("amountText", amount);
         Make("Ground", 0, -0.5f, "Ground", Layer.Ground).Box<BoxCollider2D>(400, 1, false);
+        cam.AddComponent<ScrollingCamera2D>().Set("backP", back).Set("frontP", front).Target = player;
+    }
 
-        GameObject arma = Make("Armadillo", 0, 0.5f, "Armadillo", Layer.Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D), typeof(DistanceJoint2D), typeof(AudioSource), typeof(Animator), typeof(DeathScript), typeof(PlayerGetHit), typeof(PlayerC));
+    /// <summary>The checkpoint that a player's death script makes where the player starts.</summary>
+    public static GameObject StartingCheckpoint()
+    {
+        GameObject checkpoint = Host.Prefab(Make("StartingCheckpoint", 0, 0));
+        checkpoint.Box<BoxCollider2D>(1, 4, true);
+        return checkpoint;
+    }
+
+    /// <summary>The armadillo's body: its size, its weight and the ground-check child under it.</summary>
+    public static void Body(GameObject arma)
+    {
         arma.transform.localScale = new Vector3(0.4f, 0.4f, 1);
         arma.GetComponent<CircleCollider2D>().radius = 1.25f;
-        GameObject groundCheck = Make("GroundCheck", 0, -0.05f, "Untagged", Layer.GroundCheck);
-        groundCheck.transform.parent = arma.transform;
-        groundCheck.Box<BoxCollider2D>(2, 0.5f, true);
-        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(Layer.GroundCheck, layer);
         arma.GetComponent<Rigidbody2D>().gravityScale = 4;
-        arma.GetComponent<DeathScript>().Set("checkpointInstantiate", checkpointPrefab).Set("mixer", new AudioMixer());
+        GameObject groundCheck = Make("GroundCheck", arma.transform.position.x, arma.transform.position.y - 0.55f, "Untagged", Layer.GroundCheck);
+        groundCheck.transform.parent = arma.transform;
+        groundCheck.Box<BoxCollider2D>(0.8f, 0.2f, true);
+        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(Layer.GroundCheck, layer);
+    }
+
+    /// <summary>A duo level: the armadillo with the snake and the snake rope, in a level.</summary>
+    public static PlayerC DuoLevel()
+    {
+        GameObject arma = Make("Armadillo", 0, 0.5f, "Armadillo", Layer.Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D), typeof(DistanceJoint2D), typeof(AudioSource), typeof(Animator), typeof(DeathScript), typeof(PlayerGetHit), typeof(PlayerC));
+        Body(arma);
+        arma.GetComponent<DeathScript>().Set("checkpointInstantiate", StartingCheckpoint()).Set("mixer", new AudioMixer());
         arma.GetComponent<PlayerC>().Set("whatIsGround", (LayerMask)(1 << Layer.Ground)).Set("whatIsSlippery", (LayerMask)(1 << Layer.Slippery)).Set("swingMask", (LayerMask)(1 << Layer.Swing))
             .Set("enemyMask", (LayerMask)(1 << Layer.Enemy)).Set("actionMask", (LayerMask)(1 << Layer.Action)).Set("collectibleMask", (LayerMask)(1 << Layer.Collectible))
             .Set("maxFrictionMaterial", new PhysicsMaterial2D { friction = 1 }).Set("zeroFrictionMaterial", new PhysicsMaterial2D { friction = 0 });
@@ -158,8 +174,7 @@ public static class Program
             link.connectedAnchor = new Vector2(i == 0 ? 0 : -0.5f, 0);
             previous = part.GetComponent<Rigidbody2D>();
         }
-        cam.AddComponent<ScrollingCamera2D>().Set("backP", back).Set("frontP", front).Target = arma.transform;
-
+        Level(arma.transform);
         return arma.GetComponent<PlayerC>();
     }
 

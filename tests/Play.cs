@@ -38,6 +38,29 @@ public abstract class Play : IDisposable
     protected static LayerMask Mask(int layer) { return 1 << layer; }
     protected static AudioClip[] Clips(int count) { return Enumerable.Range(0, count).Select(i => new AudioClip("clip" + i)).ToArray(); }
 
+    protected static SoloArmadillo SoloArmadillo(float x)
+    {
+        GameObject arma = Program.Make("SoloArmadillo", x, 0.5f, "SoloArmadillo", Program.Layer.Player, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(AudioSource), typeof(Animator), typeof(DeathScriptSolo), typeof(GetHitSolo), typeof(SoloArmadillo));
+        Program.Body(arma);
+        arma.GetComponent<DeathScriptSolo>().Set("checkpointInstantiate", Program.StartingCheckpoint());
+        SoloArmadillo solo = arma.GetComponent<SoloArmadillo>();
+        solo.whatIsGround = Mask(Program.Layer.Ground);
+        solo.whatIsSlippery = Mask(Program.Layer.Slippery);
+        solo.maxFrictionMaterial = new PhysicsMaterial2D { friction = 1 };
+        solo.zeroFrictionMaterial = new PhysicsMaterial2D { friction = 0 };
+        Program.Level(arma.transform);
+        return solo;
+    }
+
+    protected static SnakeSolo SoloSnake(float x, float y)
+    {
+        GameObject snake = Program.Make("SoloSnake", x, y, "SoloSnake", Program.Layer.Snake, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(AudioSource), typeof(Animator), typeof(DeathScriptSolo), typeof(GetHitSolo), typeof(SnakeSolo));
+        snake.GetComponent<Rigidbody2D>().gravityScale = 0;
+        snake.GetComponent<DeathScriptSolo>().Set("checkpointInstantiate", Program.StartingCheckpoint());
+        Program.Level(snake.transform);
+        return snake.GetComponent<SnakeSolo>();
+    }
+
     protected static void Seconds(float seconds) { Host.Frame((int)Math.Round(seconds * 50)); }
 
     protected static void Tap(string button)
