@@ -65,4 +65,69 @@ public class BossTests : Play
         Assert.True(Until(() => !boss.gameObject.activeSelf, 20));
         Assert.True(boss.transform.position.x > 160 && cutscene);
     }
+
+    [Fact]
+    public void TheOlderOcelotWalksToThePlayerPunchesThriceAndRushesToItsTree()
+    {
+        Make("BossSpot", 14, 6, "Untagged", 0, typeof(OcelotSpotHit)).Box<BoxCollider2D>(1, 1, true);
+        Make("LeftPoint", 9, 0.5f);
+        Make("RightPoint", 14, 0.5f);
+        GameObject ocelot = Make("Ocelot", 6, 0.5f, "Boss", Layer.Enemy, typeof(Rigidbody2D), typeof(Animator));
+        ocelot.Box<BoxCollider2D>(1, 1, false);
+        Make("Eyes", 6, 0.5f).transform.parent = ocelot.transform;
+        Make("Feet", 6, -0.05f).Box<BoxCollider2D>(0.8f, 0.2f, true).transform.parent = ocelot.transform;
+        OcelotBossScript boss = ocelot.AddComponent<OcelotBossScript>();
+        boss.whatIsGround = Mask(Layer.Ground);
+        Assert.True(Until(() => Field<int>(boss, "punchCounter") == 1, 3));
+        Assert.InRange(ocelot.transform.position.x, 2, 2.6f);
+        Assert.True(Until(() => Field<int>(boss, "punchCounter") == 3, 4));
+        Assert.True(Until(() => Field<object>(boss, "state").ToString() == "Tree", 4));
+        Assert.InRange(ocelot.transform.position.x, 13, 14);
+        Assert.True(boss.animator.GetBool("attack") && boss.animator.GetBool("jumpT"));
+    }
+
+    [Fact]
+    public void TheBadgerDropsRocksOnlyWhereThePlayerIsSlapsWhenBothSidesAreBlockedAndRaisesTheLavaWhenHit()
+    {
+        GameObject lava = Make("Lava", 0, -130, "Untagged", 0, typeof(Rigidbody2D), typeof(LavaScript));
+        lava.GetComponent<Rigidbody2D>().isKinematic = true;
+        GameObject[] points = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            points[i] = Make("Point" + i, new[] { -4, 4, 0 }[i], 5, "Untagged", 0, typeof(OnArea));
+            points[i].Box<BoxCollider2D>(2, 12, true);
+        }
+        GameObject rock = Make("Rock", 0, 0, "Untagged", 0, typeof(Rigidbody2D), typeof(BadgerRockScript));
+        rock.Box<BoxCollider2D>(1, 1, false);
+        GameObject badger = Make("Badger", 0, 5, "Boss", Layer.Enemy, typeof(SpriteRenderer), typeof(Animator), typeof(BadgerScript));
+        badger.Box<BoxCollider2D>(1, 1, true);
+        BadgerScript boss = badger.GetComponent<BadgerScript>().Set("appearingPoints", points).Set("timeAmount", 1f).Set("instantiateRock", Host.Prefab(rock)).Set("instSmallRock", Host.Prefab(new GameObject("Pebble")));
+        Animator animator = badger.GetComponent<Animator>();
+        player.transform.position = new Vector3(-4, 0.5f);
+        Seconds(2.1f);
+        Assert.Equal(new Vector3(-4, 5), badger.transform.position);
+        Assert.True(boss.leftBlocked && animator.GetBool("drop"));
+        player.transform.position = new Vector3(0, 0.5f);
+        Seconds(4);
+        Assert.Equal(new Vector3(4, 5), badger.transform.position);
+        Assert.False(boss.rightBlocked);
+        player.transform.position = new Vector3(4, 0.5f);
+        Assert.True(Until(() => boss.rightBlocked, 4));
+        player.transform.position = new Vector3(-1, 0.5f);
+        Assert.True(Until(() => animator.GetBool("attack"), 6));
+        Assert.Equal(new Vector3(-3, 5), badger.transform.position);
+        boss.hit = true;
+        Host.Frame();
+        Assert.True(lava.GetComponent<LavaScript>().active);
+        Assert.False(boss.leftBlocked || boss.rightBlocked || badger.GetComponent<SpriteRenderer>().enabled);
+        player.transform.position = new Vector3(-3, 0.5f);
+        Host.Send(badger, "CreateRock");
+        Assert.True(Until(() => player.dS.dying, 2));
+        GameObject geyser = Make("Geyser", -10, 1, "Untagged", 0, typeof(Animator));
+        Make("Platform", -10, 1, "Platform").Box<BoxCollider2D>(2, 0.5f, false).transform.parent = geyser.transform;
+        GameObject falling = Object.Instantiate(rock, new Vector3(-10, 4), Quaternion.identity);
+        Assert.True(Until(() => geyser.GetComponent<Animator>().GetBool("launch"), 2));
+        Host.Frame();
+        Assert.True(falling == null);
+    }
 }
