@@ -130,4 +130,119 @@ public class BossTests : Play
         Host.Frame();
         Assert.True(falling == null);
     }
+
+    [Fact]
+    public void TheGopherDropsRocksWhereThePlayerIsTakesAKnockedRockThatRaisesTheLavaAndFallsAtZero()
+    {
+        bool damaged = false, lavaDown = false;
+        EventManager.StartListening("damage", () => damaged = true);
+        EventManager.StartListening("lavaDown", () => lavaDown = true);
+        GameObject lava = Make("Lava", 0, -130, "Untagged", 0, typeof(Rigidbody2D), typeof(LavaScript));
+        lava.GetComponent<Rigidbody2D>().isKinematic = true;
+        lava.GetComponent<LavaScript>().Set("speed", 40f).Set("timerAmount", 0.5f);
+        GameObject[] points = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            points[i] = Make("Point" + i, new[] { -4, 4, 0 }[i], new[] { 5, 5, 0.5f }[i], "Untagged", 0, typeof(OnArea));
+            points[i].Box<BoxCollider2D>(4, 12, true);
+        }
+        GameObject gopher = Make("Gopher", 0, 5, "Boss", Layer.Enemy, typeof(Animator), typeof(AudioSource), typeof(FacePlayer), typeof(GopherBoss));
+        gopher.Box<BoxCollider2D>(1, 1, false);
+        GopherBoss boss = gopher.GetComponent<GopherBoss>().Set("appearingPoints", points).Set("hp", 2);
+        player.transform.position = new Vector3(-2.5f, 0.5f);
+        bool rightDropped = false;
+        Assert.True(Until(() => (rightDropped |= boss.RightBlocked) | boss.LeftBlocked, 60));
+        Assert.False(rightDropped);
+        Assert.Equal(new Vector3(-4, 5), gopher.transform.position);
+        Assert.True(gopher.transform.localScale.x < 0);
+        GameObject rock = Make("Rock", -1.9f, 0.5f, "Untagged", 0, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(ParticleSystem), typeof(DropRockOnBoss));
+        rock.Box<BoxCollider2D>(0.5f, 0.5f, false);
+        rock.GetComponent<Rigidbody2D>().isKinematic = true;
+        rock.GetComponent<Rigidbody2D>().gravityScale = 0;
+        rock.GetComponent<DropRockOnBoss>().Set("x", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1))).Set("y", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)))
+            .Set("magX", -2.1f).Set("magY", 4.5f).Set("leftSide", true);
+        Assert.True(Until(() => damaged, 2));
+        Assert.False(boss.LeftBlocked);
+        Assert.True(Until(() => lava.transform.position.y >= -112, 5));
+        Assert.True(Until(() => lavaDown, 3));
+        Assert.True(lava.transform.position.y < -130);
+        boss.Hit = true;
+        Host.Frame();
+        Assert.True(cutscene);
+    }
+
+    [Fact]
+    public void TheBearSwipesIsStunnedChargesTheWallSendsRockWavesAndStartsAgainWithThePlayer()
+    {
+        GameObject rock = Host.Prefab(Make("Rock", 0, 0, "Rock", 0, typeof(Rigidbody2D)));
+        Make("RockWave", 5, 8, "Untagged", 0, typeof(InstantiateObject)).GetComponent<InstantiateObject>().Set("eventName", "DropRocks").Set("objectInstantiate", rock);
+        GameObject wall = Make("Wall", 10, 1), bush = Make("Bush", -20, 1);
+        GameObject bear = Make("Bear", -10, 1, "Boss", Layer.Enemy, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(OrientCharacter), typeof(BearBoss));
+        bear.GetComponent<Rigidbody2D>().isKinematic = true;
+        bear.Box<BoxCollider2D>(2, 2, false);
+        BearBoss boss = bear.GetComponent<BearBoss>().Set("player", player.gameObject).Set("wall", wall).Set("bush", bush);
+        Animator animator = bear.GetComponent<Animator>();
+        Make("SpeedChanger", -7, 1, "SpeedChanger").Box<BoxCollider2D>(0.5f, 2, true);
+        Seconds(0.5f);
+        Assert.True(bear.transform.position.x > -9);
+        Assert.True(Until(() => animator.GetBool("stunned"), 2));
+        player.transform.position = new Vector3(15, 0.5f);
+        float stunned = bear.transform.position.x;
+        Seconds(4);
+        Assert.Equal(stunned, bear.transform.position.x);
+        Assert.True(Until(() => animator.GetBool("hitWall"), 3));
+        Assert.Equal(3, Field<int>(boss, "hp"));
+        Seconds(3.5f);
+        Assert.Equal(2, Count("Rock(Clone)"));
+        Assert.True(Until(() => animator.GetBool("attack"), 3));
+        player.transform.position = new Vector3(25, 0.5f);
+        Make("SpeedChanger", 14, 1, "SpeedChanger").Box<BoxCollider2D>(0.5f, 2, true);
+        boss.Set("hp", 1);
+        Assert.True(Until(() => cutscene, 8));
+        EventManager.TriggerEvent("playerDeath");
+        Seconds(0.5f);
+        Assert.Equal(4, Field<int>(boss, "hp"));
+        EventManager.TriggerEvent("playerRespawn");
+        Assert.Equal(-10, bear.transform.position.x);
+        Seconds(0.5f);
+        Assert.True(bear.transform.position.x > -9.5f);
+    }
+
+    [Fact]
+    public void TheVultureFliesItsLoopDroppingBonesTiresAfterAHoldAndLosesHealthToTheRam()
+    {
+        GameObject bone = Host.Prefab(Make("Bone", 0, 0, "Enemy", 0, typeof(Rigidbody2D)));
+        Transform[] points = { Make("P0", -6, 6).transform, Make("P1", 14, 6).transform };
+        GameObject vulture = Make("Vulture", -6, 6, "Enemy", Layer.Action, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(IsGrabbed), typeof(OrientCharacter), typeof(VultureBoss));
+        vulture.GetComponent<Rigidbody2D>().gravityScale = 0;
+        vulture.Box<BoxCollider2D>(2, 1, false);
+        vulture.Box<CircleCollider2D>(1, 0, false);
+        Make("Beak", -6, 5).transform.parent = vulture.transform;
+        Make("Dust", -6, 6, "Untagged", 0, typeof(ParticleSystem)).transform.parent = vulture.transform;
+        VultureBoss boss = vulture.GetComponent<VultureBoss>().Set("points", points).Set("bone", bone).Set("player", player.gameObject)
+            .Set("hurting", Clips(1)).Set("flying", Clips(1)).Set("panting", Clips(1));
+        Animator animator = vulture.GetComponent<Animator>();
+        Host.Frame();
+        Assert.True(animator.GetBool("flyingBone"));
+        Host.Send(vulture, "DropBone");
+        Assert.Equal(1, Count("Bone(Clone)"));
+        Assert.True(Until(() => animator.GetBool("grabbable"), 3));
+        Assert.True(vulture.GetComponentInChildren<ParticleSystem>().isPlaying && vulture.GetComponent<BoxCollider2D>().enabled);
+        Seconds(0.2f);
+        Assert.True(vulture.GetComponent<Rigidbody2D>().velocity.x < 0);
+        vulture.GetComponent<IsGrabbed>().Grabbed = true;
+        Assert.True(Until(() => animator.GetBool("tired"), 4));
+        Assert.True(vulture.GetComponent<CircleCollider2D>().enabled);
+        player.ChangeState(new ArmadilloBall(player));
+        player.transform.position = vulture.transform.position + new Vector3(-0.9f, 0);
+        Host.Frame(2);
+        Assert.Equal(3, Field<int>(boss, "hp"));
+        Assert.True(animator.GetBool("damaged"));
+        player.transform.position = new Vector3(0, 0.5f);
+        Host.Frame(2);
+        boss.Set("hp", 1).Set("invulnerable", false);
+        player.transform.position = vulture.transform.position + new Vector3(0.9f, 0);
+        Host.Frame(2);
+        Assert.True(cutscene);
+    }
 }
