@@ -119,6 +119,7 @@ public class SirBubblesSnakeSolo1 : MonoBehaviour {
 				dir = (transform.position - new Vector3 (circleHit.point.x, circleHit.point.y, transform.position.z));
 				target = orig + dir / 3;
 			} else if (distanceToWP < 3 && distanceToSnake > 5) {
+				SetPositions ();
 				target = posQ.Dequeue ();
 				states = States.Follow;
 			} else if (distanceToSnake < 5) {
