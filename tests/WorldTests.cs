@@ -230,4 +230,269 @@ public class WorldTests : Play
         Assert.Equal(2, player.animator.GetInteger("deathIndex"));
         Assert.Same(roasted, leaf.sprite);
     }
+
+    [Fact]
+    public void ATreeFallsAsABridgeOnceTheArmadilloHasPassedIt()
+    {
+        AudioClip falling = new AudioClip("falling");
+        GameObject tree = Make("Tree", 3, 3, "Untagged", 0, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(CircleCollider2D), typeof(TreeFalling));
+        tree.GetComponent<Rigidbody2D>().isKinematic = true;
+        tree.GetComponent<HingeJoint2D>().anchor = new Vector2(0, -2);
+        tree.Box<EdgeCollider2D>(0, 0, true).points = new[] { new Vector2(-1, -2), new Vector2(1, -2) };
+        GameObject trunk = Make("Trunk", 3, 3);
+        trunk.transform.parent = tree.transform;
+        trunk.Box<BoxCollider2D>(1, 4, false).enabled = false;
+        trunk.AddComponent<AudioSource>();
+        tree.GetComponent<TreeFalling>().falling = falling;
+        Host.Frame();
+        Assert.False(tree.GetComponent<CircleCollider2D>().enabled);
+        Assert.Equal(new Vector2(3, 1), tree.GetComponent<HingeJoint2D>().connectedAnchor);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => player.transform.position.x > 5, 2));
+        Assert.True(trunk.GetComponent<BoxCollider2D>().enabled && tree.GetComponent<CircleCollider2D>().enabled);
+        Assert.False(tree.GetComponent<EdgeCollider2D>().isTrigger || tree.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Contains(falling, Host.Sounds);
+    }
+
+    [Fact]
+    public void ARockOnTwoVinesDropsAfterTwoHits()
+    {
+        GameObject rock = Make("Boulder", 2, 1, "Untagged", 0, typeof(Rigidbody2D), typeof(DroppableRock));
+        rock.GetComponent<Rigidbody2D>().isKinematic = true;
+        rock.Box<BoxCollider2D>(1, 1, false);
+        GameObject vine1 = Make("Vine1", 2, 3), vine2 = Make("Vine2", 2, 3);
+        vine1.transform.parent = rock.transform;
+        vine2.transform.parent = rock.transform;
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => !vine1.activeSelf, 2));
+        Assert.True(vine2.activeSelf && rock.GetComponent<Rigidbody2D>().isKinematic);
+        Host.SetAxis("Horizontal", -1);
+        Seconds(0.5f);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => !vine2.activeSelf, 2));
+        Assert.False(rock.GetComponent<Rigidbody2D>().isKinematic);
+    }
+
+    [Fact]
+    public void ARockFormationBreaksOnlyUnderAFastBall()
+    {
+        GameObject dust = Host.Prefab(new GameObject("Dust"));
+        GameObject formation = Make("Formation", 6, 1);
+        GameObject face = Make("Face", 6, 1, "Untagged", 0, typeof(AudioSource), typeof(RockFormationScript));
+        face.transform.parent = formation.transform;
+        face.Box<BoxCollider2D>(1, 2, true);
+        face.GetComponent<RockFormationScript>().Set("ps", dust);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => player.transform.position.x > 7, 3));
+        Assert.True(formation != null);
+        Host.SetAxis("Horizontal", 0);
+        player.transform.position = new Vector3(0, 0.5f);
+        player.ChangeState(new ArmadilloBall(player));
+        player.rigi.velocity = new Vector2(20, 0);
+        Assert.True(Until(() => formation == null, 2));
+        Assert.Equal(1, Count("Dust(Clone)"));
+    }
+
+    [Fact]
+    public void TheGeyserElevatorSinksOntoItsGeyserAndIsBlownBackUp()
+    {
+        GameObject elevator = Make("Elevator", 20, 8, "Untagged", 0, typeof(Rigidbody2D));
+        elevator.GetComponent<Rigidbody2D>().isKinematic = true;
+        GameObject geyser = Make("Geyser", 20, 2);
+        ParticleSystem steam = Make("Steam", 20, 2, "Untagged", 0, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        GameObject machine = Make("Machine", 20, 2, "Untagged", 0, typeof(AudioSource), typeof(ElevatorMove));
+        machine.GetComponent<ElevatorMove>().Set("elevator", elevator).Set("geyser", geyser).Set("pS", steam).Set("childPS", steam)
+            .Set("elevatorCollider", elevator.Box<BoxCollider2D>(3, 0.5f, false)).Set("geyserCollider", geyser.Box<BoxCollider2D>(1, 1, true))
+            .Set("elevatorAudio", machine.GetComponent<AudioSource>());
+        Seconds(1);
+        Assert.InRange(elevator.transform.position.y, 2.9f, 3.2f);
+        Assert.True(Until(() => elevator.GetComponent<Rigidbody2D>().velocity.y > 0, 6));
+        Assert.True(Until(() => elevator.transform.position.y > 7.5f, 4));
+        Assert.True(Until(() => elevator.GetComponent<Rigidbody2D>().velocity.y < 0, 2));
+    }
+
+    [Fact]
+    public void ATreeBowsWhileTheSnakeSwingsOnItAndStraightensAfter()
+    {
+        GameObject trunk = Make("Trunk", 10, 4);
+        trunk.transform.eulerAngles = new Vector3(0, 0, 5);
+        GameObject top = Make("Top", 10, 8, "Untagged", 0, typeof(AudioSource), typeof(SwingActive), typeof(BowingTree));
+        top.transform.parent = trunk.transform;
+        BowingTree tree = top.GetComponent<BowingTree>();
+        tree.speed = 30;
+        tree.angleLimit = 20;
+        Host.Frame();
+        top.GetComponent<SwingActive>().Activate(true);
+        Seconds(1);
+        Assert.Equal(25, trunk.transform.localEulerAngles.z, 0);
+        top.GetComponent<SwingActive>().Activate(false);
+        Seconds(1);
+        Assert.InRange(trunk.transform.localEulerAngles.z, 4.3f, 5);
+    }
+
+    [Fact]
+    public void RockSpawnersDropRocksThatBreakAndMoleRocksSink()
+    {
+        GameObject rock = Make("Pebble", 0, 0, "Rock", 0, typeof(Rigidbody2D), typeof(SmallRockScript));
+        rock.Box<BoxCollider2D>(1, 1, false);
+        rock.GetComponent<SmallRockScript>().Set("p", Host.Prefab(new GameObject("Crumbs")));
+        Host.Prefab(rock);
+        Make("Spawner", 20, 6, "Untagged", 0, typeof(SpawnRocks)).GetComponent<SpawnRocks>().Set("rockInstantiate", rock).interval = 1;
+        SpawnSmallRocks small = Make("SmallSpawner", 30, 6, "Untagged", 0, typeof(SpawnSmallRocks)).GetComponent<SpawnSmallRocks>();
+        small.rockInstantiate = rock;
+        small.minInterval = small.maxInterval = 1;
+        small.minRocks = small.maxRocks = 3;
+        GameObject moleRock = Make("MoleRock", 40, 6, "Untagged", 0, typeof(MoleRock));
+        moleRock.GetComponent<MoleRock>().DropSpeed(2);
+        Host.Frame();
+        Assert.Equal(3, Count("Pebble(Clone)"));
+        Seconds(2.1f);
+        Assert.True(Count("Crumbs(Clone)") >= 3);
+        Assert.Equal(0.3f, GameObject.Find("Spawner").transform.GetChild(0).localScale.x, 2);
+        Assert.Equal(1.8f, moleRock.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void AMovingObjectTravelsAndIsRemovedPastItsDistance()
+    {
+        GameObject ember = Make("Ember", 0, 5, "Untagged", 0, typeof(TranslateObject));
+        ember.GetComponent<TranslateObject>().Set("thisObject", true).Set("translationV", new Vector3(0, 1)).Set("destroy", true).Set("distance", 2f).Speed = 1;
+        GameObject smoke = Make("Smoke", 0, 5);
+        TranslateObject mover = Make("Mover", 0, 5, "Untagged", 0, typeof(TranslateObject)).GetComponent<TranslateObject>().Set("translationV", new Vector3(1, 0)).Set("speed", 2f);
+        mover.MovedObject = smoke;
+        Seconds(1);
+        Assert.Equal(6, ember.transform.position.y, 1);
+        Assert.Equal(2, smoke.transform.position.x, 1);
+        Seconds(1);
+        Assert.True(ember != null);
+    }
+
+    [Fact]
+    public void FadingThingsAndParticlesAreRemovedAfterTheirTime()
+    {
+        GameObject leaf = Make("Leaf", 0, 5, "Untagged", 0, typeof(SpriteRenderer), typeof(DestoyAfterDelay));
+        leaf.Box<BoxCollider2D>(1, 1, true);
+        leaf.GetComponent<DestoyAfterDelay>().Set("destroyAfter", 1f);
+        GameObject puff = Make("Puff", 0, 5, "Untagged", 0, typeof(ParticleSystem), typeof(DestoryParticles));
+        puff.GetComponent<ParticleSystem>().duration = 0.5f;
+        Seconds(0.6f);
+        Assert.True(puff == null && leaf.GetComponent<SpriteRenderer>().color.a == 1);
+        Seconds(2);
+        Assert.True(leaf.GetComponent<SpriteRenderer>().color.a < 0.9f);
+        Assert.True(Until(() => leaf == null, 10));
+    }
+
+    [Fact]
+    public void AShadowFollowsUnderAFallingThingAndGoesWhenItLands()
+    {
+        GameObject shadow = Make("Shadow", 0, 0);
+        GameObject coconut = Make("Coconut", 12, 12, "Untagged", 0, typeof(Rigidbody2D), typeof(CreateShadow));
+        coconut.Box<CircleCollider2D>(1, 0, false);
+        coconut.GetComponent<CreateShadow>().Set("shadow", shadow).Set("whatIsGround", Mask(Layer.Ground));
+        Seconds(0.1f);
+        Assert.Equal(new Vector3(12, 0), shadow.transform.position);
+        float small = shadow.transform.localScale.x;
+        Seconds(0.5f);
+        Assert.True(shadow.transform.localScale.x > small);
+        Assert.True(Until(() => shadow == null, 3));
+        Assert.Null(coconut.GetComponent<CreateShadow>());
+    }
+
+    [Fact]
+    public void AnObjectTurnsToTheGroundUnderIt()
+    {
+        GameObject crab = Make("Crab", 40, 1, "Untagged", 0, typeof(RotateToGround));
+        crab.GetComponent<RotateToGround>().whatIsGround = Mask(Layer.Ground);
+        crab.transform.eulerAngles = new Vector3(0, 0, 30);
+        Host.Frame(2);
+        Assert.Equal(0, crab.transform.eulerAngles.z);
+    }
+
+    [Fact]
+    public void LightsFadeInNearThePlayerAndAFollowingLightDims()
+    {
+        GameObject lamp = Make("Lamp", 30, 2, "Untagged", 0, typeof(Light), typeof(DistanceToLight));
+        lamp.GetComponent<Light>().intensity = 2;
+        lamp.GetComponent<DistanceToLight>().Set("actDistance", 10f);
+        SpriteRenderer leaf = new GameObject("Leaf", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        FollowingLight glow = Make("Glow", 0, 0, "Untagged", 0, typeof(Light), typeof(FollowingLight)).GetComponent<FollowingLight>().Set("timerAmount", 2f).Set("sRList", new[] { leaf });
+        Seconds(1);
+        Assert.False(lamp.GetComponent<Light>().enabled);
+        player.transform.position = new Vector3(25, 0.5f);
+        Seconds(1);
+        Assert.True(lamp.GetComponent<Light>().enabled && lamp.GetComponent<Light>().intensity > 0.9f);
+        Assert.Equal(player.transform.position.x, glow.transform.position.x);
+        glow.ResetLight();
+        Host.Frame();
+        Assert.Equal(Color.white, leaf.color);
+        Seconds(5);
+        Assert.True(glow.GetComponent<Light>().intensity < 1 && leaf.color != Color.white);
+    }
+
+    [Fact]
+    public void BouncyThingsAnimateWhenTheArmadilloBouncesOnThem()
+    {
+        System.Type[] kinds = { typeof(BounceAnimation), typeof(BounceAnimation2), typeof(MushroomBounceHorizontal), typeof(GrubScript) };
+        Animator[] animators = new Animator[kinds.Length];
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            GameObject bouncy = Make(kinds[i].Name, 3 + 3 * i, 0.5f, "Untagged", 0, typeof(Animator), typeof(AudioSource), kinds[i]);
+            bouncy.Box<BoxCollider2D>(1, 1, false);
+            Make("Spores", 3 + 3 * i, 1, "Untagged", 0, typeof(ParticleSystem)).transform.parent = bouncy.transform;
+            animators[i] = bouncy.GetComponent<Animator>();
+        }
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            player.transform.position = new Vector3(3 + 3 * i, 2.5f);
+            Seconds(0.5f);
+            Assert.True(animators[i].GetBool(i == 3 ? "bounce" : "onHit"));
+        }
+    }
+
+    [Fact]
+    public void IceMakesThePlayerSlipAndANoShootZoneStopsTheSnake()
+    {
+        Make("Ice", 3, 0.5f, "Untagged", Layer.Slippery, typeof(SlipperyScript)).Box<BoxCollider2D>(2, 2, true);
+        Make("NoShoot", 12, 1, "Untagged", 0, typeof(NoShootZone)).Box<BoxCollider2D>(2, 2, true);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => player.slippery, 2));
+        Host.SetAxis("Horizontal", 0);
+        Host.Frame();
+        Assert.Equal(1, player.animator.GetFloat("Speed"));
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => !player.slippery, 2));
+        Assert.True(Until(() => player.transform.position.x > 11.5f, 3));
+        Host.SetAxis("Horizontal", 0);
+        Tap("Fire1");
+        Assert.False(player.animator.GetBool("attack"));
+        player.transform.position = new Vector3(16, 0.5f);
+        Host.Frame(2);
+        Tap("Fire1");
+        Assert.True(player.animator.GetBool("attack"));
+    }
+
+    [Fact]
+    public void OffALedgeThePairShowsItsAirborneFrameAndAHideZoneShowsTheSnakeLeftOut()
+    {
+        GameObject ledge = Make("Ledge", 0, 0.5f, "Untagged", 0, typeof(SetFlyingFrame));
+        ledge.Box<BoxCollider2D>(1, 0.2f, false);
+        player.transform.position = new Vector3(0, 1.2f);
+        Host.Frame(5);
+        player.snake.SetActive(true);
+        player.animator.SetBool("grounded", true);
+        player.transform.position = new Vector3(0, 5);
+        Host.Frame(2);
+        Assert.False(player.snake.activeSelf || player.animator.GetBool("grounded"));
+        GameObject hide = Make("Bush", 6, 1, "Untagged", 0, typeof(SpriteRenderer), typeof(SnakeHide));
+        hide.Box<BoxCollider2D>(2, 2, true);
+        Host.Frame();
+        Assert.False(hide.GetComponent<SpriteRenderer>().enabled);
+        player.transform.position = new Vector3(6, 0.5f);
+        Host.Frame(2);
+        Tap("Fire1");
+        Assert.True(player.snakeShot);
+        player.transform.position = new Vector3(12, 0.5f);
+        Host.Frame(2);
+        Assert.True(hide.GetComponent<SpriteRenderer>().enabled);
+    }
 }
