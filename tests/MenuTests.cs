@@ -168,4 +168,93 @@ public class MenuTests : Play
         Assert.Equal("jungle3", SceneManager.GetActiveScene().name);
         Assert.False(GameManager.instance.paused);
     }
+
+    [Fact]
+    public void ThePauseMenusRestartPutsThePairBackAtTheCheckpointOnlyWhenItStands()
+    {
+        Checkpoint(3);
+        MixerLevels levels = new GameObject("Mixer", typeof(MixerLevels)).GetComponent<MixerLevels>();
+        levels.mixer = new AudioMixer();
+        Button restart = new GameObject("Restart", typeof(Button)).GetComponent<Button>();
+        GameObject pause = Make("Pause", 0, 0, "Untagged", 0, typeof(Animator), typeof(PauseScript), typeof(ResetToCheckpoint));
+        pause.GetComponent<PauseScript>().Set("mixer", levels).Set("pause", new AudioMixerSnapshot()).Set("resume", new AudioMixerSnapshot()).menuIndex = 1;
+        pause.GetComponent<ResetToCheckpoint>().button = restart.gameObject;
+        Host.SetAxis("Horizontal", 1);
+        Seconds(1);
+        Host.SetAxis("Horizontal", 0);
+        player.transform.position = new Vector3(9, 5);
+        Host.Frame();
+        Assert.False(restart.interactable);
+        Seconds(1);
+        Assert.True(restart.interactable);
+        pause.GetComponent<PauseScript>().menuIndex = 1;
+        pause.GetComponent<ResetToCheckpoint>().Reset();
+        Assert.Equal(0, pause.GetComponent<PauseScript>().menuIndex);
+        Seconds(1.6f);
+        Assert.Equal(3, player.transform.position.x, 1);
+        Assert.False(player.rigi.isKinematic);
+    }
+
+    [Fact]
+    public void TheGameOverScreenGivesBackTheLivesAndReturnsToTheMapOnAnyKey()
+    {
+        GameManager.instance.lives = 0;
+        Time.timeScale = 0;
+        GameManager.instance.paused = true;
+        AudioSource music = new GameObject("Music", typeof(AudioSource)).GetComponent<AudioSource>();
+        Make("GameOver", 0, 0, "Untagged", 0, typeof(ResetToWorldMap)).GetComponent<ResetToWorldMap>().Set("aS", music);
+        Seconds(1);
+        Assert.Equal("jungle1", SceneManager.GetActiveScene().name);
+        Tap("Jump");
+        Assert.Equal(5, GameManager.instance.lives);
+        Assert.False(GameManager.instance.paused);
+        Assert.True(Until(() => SceneManager.GetActiveScene().name == "worldMap", 5));
+        Assert.Equal(0, music.volume, 2);
+    }
+
+    [Fact]
+    public void ATutorialShowsOnItsEventWithTheDevicesArtAndClosesOnJump()
+    {
+        RuntimeAnimatorController keyboard = new RuntimeAnimatorController();
+        AnimatorOverrideController pad = new AnimatorOverrideController();
+        GameObject tutorial = Make("Tutorial", 0, 0, "Untagged", 0, typeof(Animator), typeof(DisplayTutorial));
+        tutorial.GetComponent<DisplayTutorial>().Set("aKeyboard", keyboard).Set("aController", pad);
+        Animator animator = tutorial.GetComponent<Animator>();
+        Host.Frame();
+        Assert.Equal(-2, animator.GetInteger("tutorialInt"));
+        EventManager.TriggerEvent("climb");
+        Host.Frame();
+        Assert.Equal(3, animator.GetInteger("tutorialInt"));
+        Assert.True(animator.GetBool("OnScreen") && GameManager.instance.paused);
+        Assert.Same(keyboard, animator.runtimeAnimatorController);
+        Tap("Jump");
+        Assert.True(animator.GetBool("skip") && GameManager.instance.paused);
+        Tap("Jump");
+        Assert.False(animator.GetBool("OnScreen") || GameManager.instance.paused);
+        Assert.Equal(1, Time.timeScale);
+        Host.Press("joystick button 1");
+        Host.Frame();
+        EventManager.TriggerEvent("swing");
+        Assert.Equal(0, animator.GetInteger("tutorialInt"));
+        Assert.Same(pad, animator.runtimeAnimatorController);
+    }
+
+    [Fact]
+    public void TheHudFadesInOnStatsAndTheScreenFadesOutAndIn()
+    {
+        Animator hud = GameObject.Find("HUD").GetComponent<Animator>();
+        Assert.False(hud.GetBool("FadeIn"));
+        Tap("Stats");
+        Assert.True(hud.GetBool("FadeIn"));
+        Seconds(2);
+        Assert.Equal(0, GUI.color.a);
+        Assert.Equal(0.8f, Object.FindObjectOfType<Fading>().BeginFade(1));
+        Seconds(0.5f);
+        Assert.Equal(0.4f, GUI.color.a, 1);
+        Seconds(1);
+        Assert.Equal(1, GUI.color.a);
+        Object.FindObjectOfType<Fading>().BeginFade(-1);
+        Seconds(1.3f);
+        Assert.Equal(0, GUI.color.a);
+    }
 }
