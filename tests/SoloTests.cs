@@ -68,4 +68,125 @@ public class SoloTests : Play
         Assert.True(bubbles.GetComponent<Animator>().GetBool("active"));
         Assert.True(Until(() => boss.distanceToSnake < 1, 30));
     }
+
+    [Fact]
+    public void TheSoloArmadilloWalksCurlsRollsJumpsCurledAndClimbsAVine()
+    {
+        Managers();
+        SoloArmadillo arma = SoloArmadillo(0);
+        GameObject vine = Make("Vine", 12, 3, "Untagged", 0, typeof(ClimbScript));
+        vine.Box<BoxCollider2D>(1, 6, true);
+        vine.GetComponent<ClimbScript>().points = new[] { Make("Bottom", 12, 0.5f).transform, Make("Top", 12, 5).transform };
+        Host.SetAxis("Horizontal", 1);
+        Seconds(0.5f);
+        Assert.True(arma.transform.position.x > 2 && arma.grounded);
+        Assert.Equal(States.Walking, arma.state);
+        Tap("Fire1");
+        Assert.Equal(States.Curled, arma.state);
+        Seconds(0.5f);
+        Assert.True(GameManager.instance.magnitude > 0);
+        Tap("Jump");
+        Assert.True(arma.GetComponent<Rigidbody2D>().velocity.y > 5);
+        Host.SetAxis("Horizontal", -1);
+        Assert.True(Until(() => arma.grounded && System.Math.Abs(arma.rigidX) < 5, 5));
+        Host.SetAxis("Horizontal", 0);
+        Tap("Fire1");
+        Assert.Equal(States.Walking, arma.state);
+        Host.SetAxis("Horizontal", arma.transform.position.x < 12 ? 1 : -1);
+        Assert.True(Until(() => arma.climbable, 5));
+        Host.SetAxis("Horizontal", 0);
+        Host.SetAxis("Vertical", 1);
+        Host.Frame(2);
+        Assert.Equal(States.Climb, arma.state);
+        Assert.True(Until(() => arma.state == States.Walking, 2));
+        Assert.Equal(5, arma.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void TheSoloSnakeSwimsAndDashesAfterItsCooldown()
+    {
+        Managers();
+        SnakeSolo snake = SoloSnake(0, 4);
+        Host.SetAxis("Horizontal", 1);
+        Host.SetAxis("Vertical", 1);
+        Seconds(0.5f);
+        Assert.True(snake.transform.position.x > 0.5f && snake.transform.position.y > 4.5f);
+        Tap("Jump");
+        Assert.False(snake.canDash);
+        Assert.True(snake.GetComponent<Animator>().GetBool("Dash"));
+        Host.Send(snake.gameObject, "Dash");
+        Assert.True(snake.GetComponent<Rigidbody2D>().velocity.x > 10);
+        Assert.True(Until(() => snake.canDash, 3.2f));
+    }
+
+    [Fact]
+    public void EnemiesAndRocksKillTheSoloCharactersWhoComeBackAtTheirCheckpointUnlessCurled()
+    {
+        Managers();
+        SnakeSolo snake = SoloSnake(0, 2);
+        CheckpointScript checkpoint = Checkpoint(3);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => checkpoint.passed, 2));
+        Host.SetAxis("Horizontal", 0);
+        Assert.Same(checkpoint.GetComponent<Collider2D>(), snake.ds.currCheckpoint);
+        Make("Falling", snake.transform.position.x, 2, "Rock", 0).Box<BoxCollider2D>(1, 1, true);
+        Host.Frame(2);
+        Assert.True(snake.ds.dying);
+        Assert.Equal(0, snake.ds.hp);
+        Assert.True(Until(() => !snake.ds.dying, 5));
+        Assert.Equal(3, snake.transform.position.x, 1);
+        Assert.Equal(1, snake.ds.hp);
+        GameObject.Find("Falling").SetActive(false);
+        Make("Spark", 3, 2, "Untagged", 0, typeof(ParticleSystem), typeof(ParticleCollision));
+        Host.Send(GameObject.Find("Spark"), "OnParticleCollision", snake.gameObject);
+        Assert.True(snake.ds.dying);
+    }
+
+    [Fact]
+    public void TheCurledSoloArmadilloIsSafeAndTheLauncherFiresIt()
+    {
+        Managers();
+        SoloArmadillo arma = SoloArmadillo(0);
+        GameObject launcher = Make("Launcher", 6, 0.5f, "Untagged", 0, typeof(AudioSource), typeof(ShootingArmaSolo));
+        launcher.Box<BoxCollider2D>(1, 1, true);
+        launcher.transform.eulerAngles = new Vector3(0, 0, -30);
+        GameObject mouth = Make("Mouth", 6, 0.5f, "Untagged", 0, typeof(ShootTrigger));
+        mouth.transform.parent = launcher.transform;
+        launcher.GetComponent<ShootingArmaSolo>().Set("trigger", mouth.Box<BoxCollider2D>(2, 2, true)).Set("launchPower", 30f);
+        Make("Spikes", 3, 0.5f, "Enemy").Box<BoxCollider2D>(0.5f, 1, true);
+        Tap("Fire1");
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => arma.state == States.Shooting, 3));
+        Assert.False(arma.death.dying);
+        Host.SetAxis("Horizontal", 0);
+        Assert.Equal(new Vector3(6, 0.5f), arma.transform.position);
+        Seconds(0.3f);
+        Tap("Jump");
+        Assert.Equal(States.Curled, arma.state);
+        Assert.True(arma.GetComponent<Rigidbody2D>().velocity.x > 10);
+        Assert.True(Until(() => !mouth.GetComponent<BoxCollider2D>().enabled, 1));
+    }
+
+    [Fact]
+    public void TheCharacterControllerWalksStaysOnTheGroundAndJumps()
+    {
+        Managers();
+        GameObject hero = Make("Hero", 0, 3, "Untagged", 2, typeof(Rigidbody2D), typeof(PlayerInput));
+        hero.Box<BoxCollider2D>(1, 1, false);
+        Level(hero.transform);
+        CharacterController2D controller = hero.GetComponent<CharacterController2D>();
+        controller.MovementSpeed = 5;
+        controller.GroundAcceleration = controller.AirAcceleration = 10;
+        controller.ClampDistance = 0.5f;
+        controller.GroundOffset = 0;
+        controller.JumpHeight = 2;
+        controller.TimeToApex = 0.4f;
+        Assert.True(Until(() => hero.GetComponent<Collider2D>().bounds.min.y < 0.05f, 2));
+        Host.SetAxis("Horizontal", 1);
+        Seconds(1);
+        Assert.True(hero.transform.position.x > 3);
+        Assert.InRange(hero.GetComponent<Collider2D>().bounds.min.y, -0.1f, 0.1f);
+        Host.Press("Jump");
+        Assert.True(Until(() => hero.transform.position.y > 2, 1));
+    }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
         public float friction = 0.4f;
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;

@@ -42,7 +42,7 @@ public class GetHitSolo : MonoBehaviour
     {
         if(!ds.dying && !curled)
         {
-            if (col.gameObject.tag == "Enemy" || col.gameObject.tag == "Boss" || col.gameObject.tag == "Neutral" || col.gameObject.tag == "Boss" || col.gameObject.tag == "Fireball")
+            if (col.gameObject.tag == "Enemy" || col.gameObject.tag == "Boss" || col.gameObject.tag == "Neutral" || col.gameObject.tag == "Rock" || col.gameObject.tag == "Fireball")
             {
                 ds.Death(1);
                 GetComponent<Rigidbody2D>().isKinematic = true;
