@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public RuntimeAnimatorController runtimeAnimatorController;
-        public string stateName { get; private set; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -24,7 +23,7 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void Play(string stateName, int layer, float normalizedTime) { this.stateName = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public sealed class AudioClip : Object

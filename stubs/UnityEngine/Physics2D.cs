@@ -14,7 +14,8 @@ namespace UnityEngine
         internal Vector2 force;
 
         public Vector2 velocity;
-        public float gravityScale = 1, mass = 1;
+        public float gravityScale = 1;
+        internal float mass = 1;
         public bool freezeRotation;
 
         /// <summary>Changing the body type stops the body.</summary>
