@@ -98,8 +98,6 @@ namespace UnityEngine
             get { return !destroyed && !asset && activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public GameObject gameObject { get { return this; } }
-
         public void SetActive(bool value)
         {
             if (activeFlag == value) return;
