@@ -15,11 +15,6 @@ public class BossTests : Play
         EventManager.StartListening("cutscene", () => cutscene = true);
     }
 
-    static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
-    }
-
     [Fact]
     public void TheOcelotLeavesItsTreeJumpsPunchesRushesFaintsAndRunsOffBeaten()
     {

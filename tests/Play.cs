@@ -34,6 +34,12 @@ public abstract class Play : IDisposable
         return condition();
     }
 
+    /// <summary>Reads a field of a script, as Unity's inspector shows it.</summary>
+    protected static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+    }
+
     protected static int Count(string name) { return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == name); }
     protected static LayerMask Mask(int layer) { return 1 << layer; }
     protected static AudioClip[] Clips(int count) { return Enumerable.Range(0, count).Select(i => new AudioClip("clip" + i)).ToArray(); }

@@ -4,11 +4,6 @@ using static Program;
 
 public class SoloTests : Play
 {
-    static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
-    }
-
     [Fact]
     public void TheMadSnakeChasesGrabsAndKillsTheArmadilloLosesItWhileItHidesAndFollowsTheStage()
     {
