@@ -232,7 +232,7 @@ public class EnemyTests : Play
     }
 
     [Fact]
-    public void TheMotherOwlReleasesOwletsThatKnockThePlayerOffASwingAndDie()
+    public void TheMotherOwlReleasesOwletsThatKnockThePlayerOffASwingAndDieAndThenRests()
     {
         GameObject owlet = Make("Owlet", 0, 0, "Enemy", 0, typeof(Rigidbody2D), typeof(AudioSource), typeof(FacePlayer), typeof(Owling));
         owlet.GetComponent<Rigidbody2D>().gravityScale = 0;
@@ -254,6 +254,10 @@ public class EnemyTests : Play
         Assert.IsType<ArmaAndSnake>(player.currentState);
         Seconds(2.1f);
         Assert.True(Count("Owlet(Clone)") < 5);
+        player.transform.position = new Vector3(-20, 0.5f);
+        Assert.True(Until(() => Count("Owlet(Clone)") == 0, 12));
+        Host.Frame();
+        Assert.False(owl.GetComponent<Animator>().GetBool("release"));
     }
 
     [Fact]

@@ -77,7 +77,7 @@ public class MotherOwl : MonoBehaviour
 		// if the owlings are released, keep track of presence in owlingList and destroy them if there are no more owlings
         if(released)
         {
-            owlingList.Remove(null);
+            owlingList.RemoveAll(GameObject => GameObject == null);
             if(owlingList.Count <= 0)
             {
                 released = false;
