@@ -27,7 +27,7 @@ public class DataLoadHandler : MonoBehaviour {
 		CheckFiles(save1);
 		CheckFiles(save2);
 		CheckFiles(save3);
-		if(PlayerPrefs.GetString("LastSave") != null){
+		if(PlayerPrefs.GetString("LastSave") != ""){
 		startLoad = PlayerPrefs.GetString("LastSave");
 		LoadData(startLoad);
 		}else {print("No playerprefs");}
