@@ -127,6 +127,7 @@ public static class Program
         time.transform.parent = amount.transform.parent = scoreboard.transform;
         board.GetComponent<TimerScore>().Set("scoreboard", scoreboard).Set("timeText", time).Set("amountText", amount);
         Make("Ground", 0, -0.5f, "Ground", Layer.Ground).Box<BoxCollider2D>(400, 1, false);
+        Physics2D.IgnoreLayerCollision(Layer.Player, Layer.Snake);
         cam.AddComponent<ScrollingCamera2D>().Set("backP", back).Set("frontP", front).Target = player;
     }
 
