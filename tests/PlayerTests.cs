@@ -59,17 +59,24 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void TheSwingThrowLatchesOnClimbsTheSnakeAndLetsGo()
+    public void TheSwingThrowLatchesOnSwingsClimbsTheSnakeAndLetsGo()
     {
-        GameObject branch = Thing("Branch", 3, 1.5f, Program.Layer.Swing, typeof(SwingActive), typeof(WobbleScript));
-        Program.Make("Leaves", 3, 1.5f, "Untagged", 0, typeof(ParticleSystem)).transform.parent = branch.transform;
+        GameObject branch = Thing("Branch", 5, 4.5f, Program.Layer.Swing, typeof(SwingActive), typeof(WobbleScript));
+        Program.Make("Leaves", 5, 4.5f, "Untagged", 0, typeof(ParticleSystem)).transform.parent = branch.transform;
         Host.Press("Jump");
-        Seconds(0.2f);
-        Assert.IsType<SnakeSwinging>(player.currentState);
+        Host.Frame(2);
+        Host.Send(player.gameObject, "SetSnakeRope");
+        Assert.True(Until(() => player.currentState is SnakeSwinging, 1));
         Assert.True(branch.GetComponent<SwingActive>().active && branch.GetComponent<WobbleScript>().active);
         Assert.True(branch.GetComponentInChildren<ParticleSystem>().isPlaying);
         GameObject[] parts = player.climbArray.snakeParts;
         Assert.Same(parts[parts.Length - 1].GetComponent<Rigidbody2D>(), player.armaJoint.connectedBody);
+        float pivot = player.snakeRope.transform.position.x;
+        Host.SetAxis("Horizontal", 1);
+        Seconds(1);
+        Assert.True(player.transform.position.x > pivot + 1);
+        Host.SetAxis("Horizontal", 0);
+        Assert.True(Until(() => player.transform.position.x < pivot, 2));
         Host.SetAxis("Vertical", 1);
         Seconds(0.2f);
         Assert.Same(parts[0].GetComponent<Rigidbody2D>(), player.armaJoint.connectedBody);

@@ -1,6 +1,7 @@
-// A stand-in for Unity's engine API: 2D physics. Bodies move by their velocity under gravity; colliders are boxes,
-// circles and edges, tested by their bounds (circles as circles); a dynamic body is pushed out of what it enters.
-// Trigger and collision messages, raycasts and casts answer from the colliders in the scene, as Box2D's would.
+// A stand-in for Unity's engine API: 2D physics. Bodies move by their velocity under gravity and turn only about their
+// hinges (each has unit mass and unit inertia); colliders are boxes, circles and edges, tested by their bounds (circles
+// as circles); a dynamic body is pushed out of what it enters. Trigger and collision messages, raycasts and casts
+// answer from the colliders in the scene, as Box2D's would.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,9 @@ namespace UnityEngine
         public float gravityScale = 1;
         internal float mass = 1;
         public bool freezeRotation;
+        internal float angularVelocity, inertia = 1;
+        internal Vector2 from, at;
+        internal float fromAngle, angle;
 
         /// <summary>Changing the body type stops the body.</summary>
         public bool isKinematic
@@ -24,7 +28,11 @@ namespace UnityEngine
             get { return kinematic; }
             set
             {
-                if (kinematic != value) velocity = Vector2.zero;
+                if (kinematic != value)
+                {
+                    velocity = Vector2.zero;
+                    angularVelocity = 0;
+                }
                 kinematic = value;
             }
         }
@@ -229,16 +237,42 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             step = dt;
+            List<Rigidbody2D> bodies = new List<Rigidbody2D>();
             foreach (Object o in Host.LiveObjects(typeof(Rigidbody2D)))
             {
                 Rigidbody2D body = (Rigidbody2D)o;
                 if (!body.isKinematic) body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
                 body.force = Vector2.zero;
-                body.transform.position += (Vector3)(body.velocity * dt);
+                body.from = body.transform.position;
+                body.fromAngle = body.transform.eulerAngles.z;
+                body.at = body.from + body.velocity * dt;
+                body.angle = body.fromAngle + body.angularVelocity * dt;
+                bodies.Add(body);
             }
-            for (int pass = 0; pass < 4; pass++)
+            List<HingeJoint2D> joints = new List<HingeJoint2D>();
+            foreach (Object o in Host.LiveObjects(typeof(HingeJoint2D)))
             {
-                foreach (Object o in Host.LiveObjects(typeof(HingeJoint2D))) Pin((HingeJoint2D)o);
+                HingeJoint2D joint = (HingeJoint2D)o;
+                if (joint.enabled && Dynamic(joint.GetComponent<Rigidbody2D>())) joints.Add(joint);
+            }
+            for (int pass = 0; pass < 20; pass++)
+            {
+                foreach (HingeJoint2D joint in joints) Pin(joint, joint.GetComponent<Rigidbody2D>());
+            }
+            foreach (HingeJoint2D joint in joints)
+            {
+                foreach (Rigidbody2D body in new[] { joint.GetComponent<Rigidbody2D>(), joint.connectedBody })
+                {
+                    if (!Dynamic(body)) continue;
+                    body.velocity = (body.at - body.from) / dt;
+                    body.angularVelocity = (body.angle - body.fromAngle) / dt;
+                }
+            }
+            bodies.Sort((a, b) => Depth(a.transform).CompareTo(Depth(b.transform)));
+            foreach (Rigidbody2D body in bodies)
+            {
+                if (Dynamic(body) || body.at != body.from) body.transform.position = new Vector3(body.at.x, body.at.y, body.transform.position.z);
+                if (body.angle != body.fromAngle) body.transform.rotation = Quaternion.Euler(0, 0, body.angle);
             }
             List<Collider2D> all = Colliders(~0);
             for (int i = 0; i < all.Count; i++)
@@ -270,17 +304,40 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A hinge holds its anchor on the connected body's anchor (or on that point of the world).</summary>
-        static void Pin(HingeJoint2D joint)
+        static int Depth(Transform t) { return t.parent == null ? 0 : 1 + Depth(t.parent); }
+
+        /// <summary>A hinge holds its anchor on the connected body's anchor (or on that point of the world) and lets its
+        /// body turn about it: the gap is closed by moving and turning the body, and the connected body too when that
+        /// is dynamic, each by its share of mass and inertia.</summary>
+        static void Pin(HingeJoint2D joint, Rigidbody2D body)
         {
-            Rigidbody2D body = joint.GetComponent<Rigidbody2D>();
-            if (!joint.enabled || !Dynamic(body)) return;
-            Vector2 target = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
-            Vector2 drift = target - (Vector2)joint.transform.TransformPoint(joint.anchor);
-            if (drift.sqrMagnitude < 1e-8f) return;
-            body.transform.position += (Vector3)drift;
-            Vector2 n = drift.normalized;
-            body.velocity -= n * Vector2.Dot(body.velocity, n);
+            Rigidbody2D other = joint.connectedBody;
+            Vector2 arm = Arm(body, joint.anchor), otherArm = other != null ? Arm(other, joint.connectedAnchor) : Vector2.zero;
+            Vector2 gap = (other != null ? other.at + otherArm : joint.connectedAnchor) - (body.at + arm);
+            float length = gap.magnitude;
+            if (length < 1e-6f) return;
+            Vector2 n = gap / length;
+            bool shared = Dynamic(other);
+            float share = length / (Weight(body, arm, n) + (shared ? Weight(other, otherArm, n) : 0));
+            Shift(body, arm, n * share);
+            if (shared) Shift(other, otherArm, -n * share);
+        }
+
+        /// <summary>From the body's centre to its anchor, as the body is turned now.</summary>
+        static Vector2 Arm(Rigidbody2D body, Vector2 anchor)
+        {
+            Vector3 scale = body.transform.lossyScale;
+            return Quaternion.Euler(0, 0, body.angle) * new Vector3(anchor.x * scale.x, anchor.y * scale.y);
+        }
+
+        static float Cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
+        static float Turning(Rigidbody2D body) { return body.freezeRotation ? 0 : 1 / body.inertia; }
+        static float Weight(Rigidbody2D body, Vector2 arm, Vector2 n) { return 1 / body.mass + Turning(body) * Cross(arm, n) * Cross(arm, n); }
+
+        static void Shift(Rigidbody2D body, Vector2 arm, Vector2 push)
+        {
+            body.at += push / body.mass;
+            body.angle += Turning(body) * Cross(arm, push) * Mathf.Rad2Deg;
         }
 
         static void Separate(Collider2D a, Collider2D b)
