@@ -249,19 +249,20 @@ namespace UnityEngine
                 body.angle = body.fromAngle + body.angularVelocity * dt;
                 bodies.Add(body);
             }
-            List<HingeJoint2D> joints = new List<HingeJoint2D>();
+            List<(HingeJoint2D joint, Rigidbody2D body)> joints = new List<(HingeJoint2D, Rigidbody2D)>();
             foreach (Object o in Host.LiveObjects(typeof(HingeJoint2D)))
             {
                 HingeJoint2D joint = (HingeJoint2D)o;
-                if (joint.enabled && Dynamic(joint.GetComponent<Rigidbody2D>())) joints.Add(joint);
+                Rigidbody2D body = joint.GetComponent<Rigidbody2D>();
+                if (joint.enabled && Dynamic(body)) joints.Add((joint, body));
             }
             for (int pass = 0; pass < 20; pass++)
             {
-                foreach (HingeJoint2D joint in joints) Pin(joint, joint.GetComponent<Rigidbody2D>());
+                foreach ((HingeJoint2D joint, Rigidbody2D body) in joints) Pin(joint, body);
             }
-            foreach (HingeJoint2D joint in joints)
+            foreach ((HingeJoint2D joint, Rigidbody2D jointBody) in joints)
             {
-                foreach (Rigidbody2D body in new[] { joint.GetComponent<Rigidbody2D>(), joint.connectedBody })
+                foreach (Rigidbody2D body in new[] { jointBody, joint.connectedBody })
                 {
                     if (!Dynamic(body)) continue;
                     body.velocity = (body.at - body.from) / dt;
