@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class StartTests : Play
@@ -24,5 +25,13 @@ public class StartTests : Play
         Assert.Contains("the opossum, which is beaten", text);
         Assert.Contains("as ArmaAndSnake, board shows 0:05 and 1 collected, Save1.xml level progress 4", text);
         Assert.Contains("end: active scene worldMap, no script errors", text);
+    }
+
+    [Fact]
+    public void EachScriptIsInAFileOfItsOwnNameAsUnityLoadsIt()
+    {
+        string src = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src");
+        string[] files = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).Select(Path.GetFileNameWithoutExtension).ToArray();
+        Assert.Empty(typeof(PlayerC).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(UnityEngine.MonoBehaviour)) && !files.Contains(t.Name)).Select(t => t.Name));
     }
 }
