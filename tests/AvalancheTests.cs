@@ -68,9 +68,10 @@ public class AvalancheTests : Play
         timer.GetComponent<AvalancheTimer>().Set("spawners", new[] { spawner }).Set("showworlds", new[] { world }).duration = 3;
         Seconds(1.5f);
         Assert.Equal(2, timer.GetComponent<AvalancheTimer>().timeRemaining);
-        Seconds(0.6f);
+        string log = Logged(() => Seconds(0.6f));
         Assert.True(spawner == null && Camera.main.GetComponent<ScrollingCamera2D>().shaking);
-        Seconds(1.1f);
+        log += Logged(() => Seconds(1.1f));
+        Assert.Single(log.Split('\n'), line => line == "SHAKING");
         Assert.True(world.activeSelf);
         Assert.Equal(0, Count("Dust"));
     }

@@ -142,6 +142,9 @@ public class MenuTests : Play
         Assert.Equal(new[] { true, false, false, false }, System.Array.ConvertAll(buttons, b => b.GetComponent<Button>().interactable));
         Assert.Same(locked, buttons[3].GetComponent<Image>().sprite);
         Assert.Equal("World2", name.text);
+        events.SetSelectedGameObject(null);
+        Host.Frame();
+        Assert.Equal("World2", name.text);
     }
 
     [Fact]

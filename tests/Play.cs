@@ -40,6 +40,17 @@ public abstract class Play : IDisposable
         return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
     }
 
+    /// <summary>What the scripts logged while the given play ran.</summary>
+    protected static string Logged(Action play)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        try { play(); }
+        finally { Console.SetError(error); }
+        return log.ToString();
+    }
+
     protected static int Count(string name) { return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == name); }
     protected static LayerMask Mask(int layer) { return 1 << layer; }
     protected static AudioClip[] Clips(int count) { return Enumerable.Range(0, count).Select(i => new AudioClip("clip" + i)).ToArray(); }

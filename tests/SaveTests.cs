@@ -33,12 +33,7 @@ public class SaveTests : Play
     public void AStartWithTheSlotsButNoLastSaveLoadsNone()
     {
         for (int i = 1; i <= 3; i++) new GameDataHandler { levelProgress = 6 }.Save(Path.Combine(saves, "Save" + i + ".xml"));
-        StringWriter log = new StringWriter();
-        TextWriter error = System.Console.Error;
-        System.Console.SetError(log);
-        try { OpenMenu(); }
-        finally { System.Console.SetError(error); }
-        Assert.Contains("No playerprefs", log.ToString());
+        Assert.Contains("No playerprefs", Logged(() => OpenMenu()));
     }
 
     [Fact]

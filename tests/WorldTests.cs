@@ -126,6 +126,9 @@ public class WorldTests : Play
         jump.Box<BoxCollider2D>(1, 4, true);
         Make("Level", 8, -5).transform.parent = jump.transform;
         jump.GetComponent<RiseHandler>().Set("setPosition", true);
+        Time.timeScale = 0.5f; // the lava starts in a shorter frame
+        Host.Frame();
+        Time.timeScale = 1;
         Seconds(1);
         Assert.InRange(lava.transform.position.y, -19.1f, -18.9f);
         Host.SetAxis("Horizontal", 1);
@@ -286,9 +289,9 @@ public class WorldTests : Play
         Assert.True(Until(() => player.transform.position.x > 7, 3));
         Assert.True(formation != null);
         Host.SetAxis("Horizontal", 0);
-        player.transform.position = new Vector3(0, 0.5f);
+        player.transform.position = new Vector3(4.8f, 1.2f);
         player.ChangeState(new ArmadilloBall(player));
-        player.rigi.velocity = new Vector2(20, 0);
+        player.rigi.velocity = new Vector2(12, -10);
         Assert.True(Until(() => formation == null, 2));
         Assert.Equal(1, Count("Dust(Clone)"));
     }
@@ -314,20 +317,28 @@ public class WorldTests : Play
     [Fact]
     public void ATreeBowsWhileTheSnakeSwingsOnItAndStraightensAfter()
     {
-        GameObject trunk = Make("Trunk", 10, 4);
-        trunk.transform.eulerAngles = new Vector3(0, 0, 5);
-        GameObject top = Make("Top", 10, 8, "Untagged", 0, typeof(AudioSource), typeof(SwingActive), typeof(BowingTree));
-        top.transform.parent = trunk.transform;
-        BowingTree tree = top.GetComponent<BowingTree>();
-        tree.speed = 30;
-        tree.angleLimit = 20;
+        Transform[] trunks = new Transform[2];
+        SwingActive[] tops = new SwingActive[2];
+        for (int i = 0; i < 2; i++)
+        {
+            trunks[i] = Make("Trunk", 10 + 5 * i, 4).transform;
+            GameObject top = Make("Top", 10 + 5 * i, 8, "Untagged", 0, typeof(AudioSource), typeof(SwingActive), typeof(BowingTree));
+            top.transform.parent = trunks[i];
+            BowingTree tree = top.GetComponent<BowingTree>();
+            tree.speed = 30;
+            tree.angleLimit = 20;
+            tree.facingRight = i == 1;
+            tops[i] = top.GetComponent<SwingActive>();
+        }
         Host.Frame();
-        top.GetComponent<SwingActive>().Activate(true);
+        foreach (SwingActive top in tops) top.Activate(true);
         Seconds(1);
-        Assert.Equal(25, trunk.transform.localEulerAngles.z, 0);
-        top.GetComponent<SwingActive>().Activate(false);
+        Assert.Equal(20, trunks[0].localEulerAngles.z, 0);
+        Assert.Equal(340, trunks[1].localEulerAngles.z, 0);
+        foreach (SwingActive top in tops) top.Activate(false);
         Seconds(1);
-        Assert.InRange(trunk.transform.localEulerAngles.z, 4.3f, 5);
+        Assert.InRange(Mathf.DeltaAngle(0, trunks[0].localEulerAngles.z), -0.7f, 0);
+        Assert.InRange(Mathf.DeltaAngle(0, trunks[1].localEulerAngles.z), 0, 0.7f);
     }
 
     [Fact]
@@ -420,7 +431,11 @@ public class WorldTests : Play
         Assert.False(lamp.GetComponent<Light>().enabled);
         player.transform.position = new Vector3(25, 0.5f);
         Seconds(1);
-        Assert.True(lamp.GetComponent<Light>().enabled && lamp.GetComponent<Light>().intensity > 0.9f);
+        Assert.True(lamp.GetComponent<Light>().enabled);
+        Assert.InRange(lamp.GetComponent<Light>().intensity, 0.9f, 1.1f);
+        player.transform.position = new Vector3(0, 0.5f);
+        Seconds(0.5f);
+        Assert.InRange(lamp.GetComponent<Light>().intensity, 0.4f, 0.6f);
         Assert.Equal(player.transform.position.x, glow.transform.position.x);
         glow.ResetLight();
         Host.Frame();

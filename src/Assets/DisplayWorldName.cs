@@ -11,6 +11,7 @@ public class DisplayWorldName : MonoBehaviour {
 	}
 
 	void Update () {
-		GetComponent<Text> ().text = eventSystem.currentSelectedGameObject.name;
+		if (eventSystem.currentSelectedGameObject != null)
+			GetComponent<Text> ().text = eventSystem.currentSelectedGameObject.name;
 	}
 }

@@ -25,7 +25,7 @@ public class RisingLava : MonoBehaviour
     void Start()
     {
         resetPos = transform.position;
-        slowMove = new Vector3(0, 1, 0) * Time.deltaTime * slowSpeed;
+        slowMove = new Vector3(0, 1, 0) * slowSpeed;
 
     }
 
@@ -33,7 +33,7 @@ public class RisingLava : MonoBehaviour
     void Update()
     {
         if (!fastRising) {
-            transform.Translate(slowMove);
+            transform.Translate(slowMove * Time.deltaTime);
         }
     }
 

@@ -211,6 +211,7 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
+        public static float DeltaAngle(float current, float target) { float d = ((target - current) % 360 + 540) % 360 - 180; return d == -180 ? 180 : d; }
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {

@@ -11,6 +11,7 @@ public class DistanceToLight : MonoBehaviour
     float origIntensity;
     [SerializeField]
     float actDistance = 40;
+    bool near;
 
     // Use this for initialization
 
@@ -27,13 +28,17 @@ public class DistanceToLight : MonoBehaviour
     void Update()
     {
         distance = Vector3.Distance(player.transform.position, transform.position);
-        if (distance < actDistance)
+        if (distance < actDistance && !near)
         {
+            near = true;
             lightS.enabled = true;
+            StopAllCoroutines();
             StartCoroutine(FadeLight(origIntensity));
         }
-        else if (distance > actDistance)
+        else if (distance > actDistance && near)
         {
+            near = false;
+            StopAllCoroutines();
             StartCoroutine(FadeLight(0));
         }
     }

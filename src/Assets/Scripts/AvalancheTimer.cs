@@ -32,6 +32,7 @@ public class AvalancheTimer : MonoBehaviour {
 
     void TimeIsUp()
     {
+        enabled = false;
         foreach (GameObject s in spawners)
         {
             Destroy(s);

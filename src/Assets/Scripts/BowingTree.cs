@@ -17,7 +17,7 @@ public class BowingTree : MonoBehaviour {
     void Start () {
         sA = GetComponent<SwingActive>();
         parent = transform.parent;
-        startRotation = parent.transform.localEulerAngles.z;
+        startRotation = Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z);
         if (facingRight)
         {
             minRotation = startRotation - angleLimit;
@@ -42,14 +42,14 @@ public class BowingTree : MonoBehaviour {
         {
             if (grabbed == true)
             {
-                if (parent.transform.localEulerAngles.z > minRotation)
+                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) > minRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, -speed) * Time.deltaTime);
                 }
             }
             if (grabbed == false)
             {
-                if (parent.transform.localEulerAngles.z < startRotation)
+                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) < startRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, speed) * Time.deltaTime);
                     played = false;
@@ -60,14 +60,14 @@ public class BowingTree : MonoBehaviour {
         {
             if (grabbed == true)
             {
-                if (parent.transform.localEulerAngles.z < minRotation)
+                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) < minRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, speed) * Time.deltaTime);
                 }
             }
             if (grabbed == false)
             {
-                if (parent.transform.localEulerAngles.z > startRotation)
+                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) > startRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, -speed) * Time.deltaTime);
                     played = false;

@@ -22,7 +22,7 @@ public class RockFormationScript : MonoBehaviour
     {
         if(col.gameObject.tag == "Armadillo")
         {
-            force = Mathf.Abs(player.rigi.velocity.x + player.rigi.velocity.y);
+            force = Mathf.Abs(player.rigi.velocity.x) + Mathf.Abs(player.rigi.velocity.y);
             aS.Play();
             if(force > breakingTreshold && player.currentState is ArmadilloBall)
             {
