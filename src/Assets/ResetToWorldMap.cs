@@ -16,6 +16,7 @@ public class ResetToWorldMap : MonoBehaviour {
 			GameManager.instance.ResetStats ();
 
 			StartCoroutine (FadeSound (0f));
+			enabled = false;
 		}
 
 

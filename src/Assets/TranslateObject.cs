@@ -24,6 +24,12 @@ public class TranslateObject : MonoBehaviour {
 
 	private GameObject movedObject; // This is just used for the component object specifier
 
+	private Vector3 origin; // Where this object started
+
+	void Start () {
+		origin = transform.position;
+	}
+
 	void Update () {
 
 		if (thisObject == true) {
@@ -35,7 +41,7 @@ public class TranslateObject : MonoBehaviour {
 			// This code is used to destroy an object if it travels a certain distance away from origin. This is mainly used for smoke and 
 			// embers, but is also handy for cleanup.
 			if (destroy == true) {
-				destDistance = Vector3.Distance (this.transform.position, movedObject.transform.position);
+				destDistance = Vector3.Distance (thisObject ? origin : this.transform.position, movedObject.transform.position);
 				if (distance < destDistance) {
 					Destroy (movedObject);
 				}

@@ -74,7 +74,7 @@ public class LoopingBackground : MonoBehaviour
         backPos = this.gameObject.transform.position;
         X = backPos.x + width;
         Y = backPos.y - height;
-        this.gameObject.transform.position = new Vector3(X, Y, 0);
+        this.gameObject.transform.position = new Vector3(X, Y, backPos.z);
     }
 
 

@@ -27,7 +27,7 @@ public class ComicCamera : MonoBehaviour {
         if (moving)
         {
             size = screens[i].GetComponent<ComicWindowSize>().GiveSize();
-            main.transform.position = Vector3.MoveTowards(main.transform.position,screens[i].position,speed);
+            main.transform.position = Vector3.MoveTowards(main.transform.position,screens[i].position,speed * Time.deltaTime);
             main.orthographicSize = Mathf.MoveTowards(main.orthographicSize, size, zoomSpeed * Time.deltaTime);
             if (main.transform.position == screens[i].position)
             {
@@ -47,6 +47,7 @@ public class ComicCamera : MonoBehaviour {
         if (Input.GetAxis("Horizontal") > 0 && !moving && i == screens.Length - 1)
         {
             StartCoroutine(ChangeLevel());
+            enabled = false;
         }
 
     }

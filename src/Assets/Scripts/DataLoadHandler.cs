@@ -24,9 +24,11 @@ public class DataLoadHandler : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		string lastSave = PlayerPrefs.GetString("LastSave");
 		CheckFiles(save1);
 		CheckFiles(save2);
 		CheckFiles(save3);
+		if(lastSave != "") PlayerPrefs.SetString("LastSave", lastSave);
 		if(PlayerPrefs.GetString("LastSave") != ""){
 		startLoad = PlayerPrefs.GetString("LastSave");
 		LoadData(startLoad);

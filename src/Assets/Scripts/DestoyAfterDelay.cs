@@ -11,7 +11,7 @@ public class DestoyAfterDelay : MonoBehaviour {
     // Use this for initialization
     void Start () {
         sR = GetComponent<SpriteRenderer>();
-        zeroAlpha = new Color(255, 255, 255, 0);
+        zeroAlpha = new Color(1, 1, 1, 0);
     }
 	
 	// Update is called once per frame

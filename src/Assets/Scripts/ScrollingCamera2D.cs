@@ -169,6 +169,7 @@ public class ScrollingCamera2D : MonoBehaviour {
 	    Gizmos.DrawLine(bottomLeft, topLeft);
 
 	    // Draw lookahead
+	    if (Target == null) return;
         float d = 0.2f;
 	    Vector3 goUp = new Vector3(Target.position.x, Target.position.y + d, 0);
 	    Vector3 goDown = new Vector3(Target.position.x, Target.position.y - d, 0);
