@@ -111,8 +111,12 @@ public class BossTests : Play
         player.transform.position = new Vector3(-1, 0.5f);
         Assert.True(Until(() => animator.GetBool("attack"), 6));
         Assert.Equal(new Vector3(-3, 5), badger.transform.position);
+        player.transform.position = new Vector3(6, 0.5f);
+        Assert.True(Until(() => animator.GetBool("throwR"), 2));
+        player.transform.position = new Vector3(-1, 0.5f);
         boss.hit = true;
-        Host.Frame();
+        Host.Frame(2);
+        Assert.Equal(2, Field<float>(boss, "hp"));
         Assert.True(lava.GetComponent<LavaScript>().active);
         Assert.False(boss.leftBlocked || boss.rightBlocked || badger.GetComponent<SpriteRenderer>().enabled);
         player.transform.position = new Vector3(-3, 0.5f);
@@ -124,6 +128,31 @@ public class BossTests : Play
         Assert.True(Until(() => geyser.GetComponent<Animator>().GetBool("launch"), 2));
         Host.Frame();
         Assert.True(falling == null);
+        Assert.True(Until(() => !player.dS.dying, 5));
+        animator.SetBool("attack", false);
+        player.transform.position = new Vector3(-4, 0.5f);
+        Assert.True(Until(() => boss.leftBlocked, 12));
+        player.transform.position = new Vector3(4, 0.5f);
+        Assert.True(Until(() => boss.rightBlocked, 12));
+        player.transform.position = new Vector3(-1, 0.5f);
+        Assert.True(Until(() => animator.GetBool("attack"), 6));
+        player.transform.position = new Vector3(6, 0.5f);
+        boss.hit = true;
+        Host.Frame(2);
+        Assert.Equal(2, Field<float>(boss, "hp"));
+    }
+
+    static GopherBoss Gopher()
+    {
+        GameObject[] points = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            points[i] = Make("Point" + i, new[] { -4, 4, 0 }[i], new[] { 5, 5, 0.5f }[i], "Untagged", 0, typeof(OnArea));
+            points[i].Box<BoxCollider2D>(4, 12, true);
+        }
+        GameObject gopher = Make("Gopher", 0, 5, "Boss", Layer.Enemy, typeof(Animator), typeof(AudioSource), typeof(FacePlayer), typeof(GopherBoss));
+        gopher.Box<BoxCollider2D>(1, 1, false);
+        return gopher.GetComponent<GopherBoss>().Set("appearingPoints", points).Set("hp", 2);
     }
 
     [Fact]
@@ -135,15 +164,8 @@ public class BossTests : Play
         GameObject lava = Make("Lava", 0, -130, "Untagged", 0, typeof(Rigidbody2D), typeof(LavaScript));
         lava.GetComponent<Rigidbody2D>().isKinematic = true;
         lava.GetComponent<LavaScript>().Set("speed", 40f).Set("timerAmount", 0.5f);
-        GameObject[] points = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            points[i] = Make("Point" + i, new[] { -4, 4, 0 }[i], new[] { 5, 5, 0.5f }[i], "Untagged", 0, typeof(OnArea));
-            points[i].Box<BoxCollider2D>(4, 12, true);
-        }
-        GameObject gopher = Make("Gopher", 0, 5, "Boss", Layer.Enemy, typeof(Animator), typeof(AudioSource), typeof(FacePlayer), typeof(GopherBoss));
-        gopher.Box<BoxCollider2D>(1, 1, false);
-        GopherBoss boss = gopher.GetComponent<GopherBoss>().Set("appearingPoints", points).Set("hp", 2);
+        GopherBoss boss = Gopher();
+        GameObject gopher = boss.gameObject;
         player.transform.position = new Vector3(-2.5f, 0.5f);
         bool rightDropped = false;
         Assert.True(Until(() => (rightDropped |= boss.RightBlocked) | boss.LeftBlocked, 60));
@@ -164,6 +186,16 @@ public class BossTests : Play
         boss.Hit = true;
         Host.Frame();
         Assert.True(cutscene);
+    }
+
+    [Fact]
+    public void TheGopherComingUpUnderThePlayerHidesAfterItsMeleeHitWhileASideIsOpen()
+    {
+        Animator animator = Gopher().GetComponent<Animator>();
+        player.transform.position = new Vector3(1.5f, 0.5f);
+        Assert.True(Until(() => animator.GetBool("attack"), 40));
+        Host.Frame(2);
+        Assert.True(animator.GetBool("hiding"));
     }
 
     [Fact]
@@ -194,6 +226,9 @@ public class BossTests : Play
         Make("SpeedChanger", 14, 1, "SpeedChanger").Box<BoxCollider2D>(0.5f, 2, true);
         boss.Set("hp", 1);
         Assert.True(Until(() => cutscene, 8));
+        float beaten = bear.transform.position.x;
+        Seconds(2);
+        Assert.Equal(beaten, bear.transform.position.x);
         EventManager.TriggerEvent("playerDeath");
         Seconds(0.5f);
         Assert.Equal(4, Field<int>(boss, "hp"));
@@ -228,6 +263,11 @@ public class BossTests : Play
         vulture.GetComponent<IsGrabbed>().Grabbed = true;
         Assert.True(Until(() => animator.GetBool("tired"), 4));
         Assert.True(vulture.GetComponent<CircleCollider2D>().enabled);
+        Assert.True(Until(() => !animator.GetBool("tired"), 6));
+        Assert.False(vulture.GetComponent<CircleCollider2D>().enabled || !Field<bool>(boss, "invulnerable"));
+        Assert.True(Until(() => animator.GetBool("grabbable"), 6));
+        vulture.GetComponent<IsGrabbed>().Grabbed = true;
+        Assert.True(Until(() => animator.GetBool("tired"), 4));
         player.ChangeState(new ArmadilloBall(player));
         player.transform.position = vulture.transform.position + new Vector3(-0.9f, 0);
         Host.Frame(2);

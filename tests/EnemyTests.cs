@@ -202,8 +202,7 @@ public class EnemyTests : Play
         Assert.False(go.activeSelf);
     }
 
-    [Fact]
-    public void TheMountainGoatPatrolsSeesThePlayerWindsUpChargesAndRamsItAway()
+    static MountainGoat Goat()
     {
         GameObject goat = Make("Goat", 8, 0.5f, "Neutral", Layer.Enemy, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(CharacterSoundScript), typeof(SetGrounded), typeof(MountainGoat));
         goat.Box<BoxCollider2D>(1.5f, 1, false);
@@ -216,6 +215,13 @@ public class EnemyTests : Play
         script.move = 2;
         script.chaseSpeed = 12;
         script.playerMask = Mask(Layer.Player);
+        return script;
+    }
+
+    [Fact]
+    public void TheMountainGoatPatrolsSeesThePlayerWindsUpChargesAndRamsItAway()
+    {
+        GameObject goat = Goat().gameObject;
         Animator animator = goat.GetComponent<Animator>();
         Assert.True(Until(() => animator.GetBool("prepare"), 2));
         Assert.True(goat.transform.localScale.x < 0);
@@ -229,6 +235,29 @@ public class EnemyTests : Play
         float x = goat.transform.position.x;
         Seconds(0.5f);
         Assert.InRange(goat.transform.position.x, x + 0.9f, x + 1.1f);
+    }
+
+    [Fact]
+    public void TheAimlessGoatDashesFifteenUnitsASecond()
+    {
+        GameObject goat = Goat().Set("aimlessRun", true).gameObject;
+        Assert.True(Until(() => goat.GetComponent<Animator>().GetBool("playerSeen"), 5));
+        float x = goat.transform.position.x;
+        Seconds(0.2f);
+        Assert.InRange(x - goat.transform.position.x, 2.8f, 3.2f);
+    }
+
+    [Fact]
+    public void TheGoatForgetsAPlayerWhoDiesInItsSight()
+    {
+        Animator animator = Goat().GetComponent<Animator>();
+        Assert.True(Until(() => animator.GetBool("prepare"), 2));
+        EventManager.TriggerEvent("normal_death");
+        Seconds(1);
+        Host.Sounds.Clear();
+        Seconds(1.5f);
+        Assert.Empty(Host.Sounds);
+        Assert.False(animator.GetBool("prepare"));
     }
 
     [Fact]

@@ -36,6 +36,9 @@ public class SoloTests : Play
             EventManager.TriggerEvent(stages[i]);
             Assert.Equal(places[i], snake.transform.position.x);
         }
+        EventManager.TriggerEvent("playerRespawn");
+        Assert.Equal(140, snake.transform.position.x);
+        Assert.Equal(MadSnakeScript.SnakeStates.Idle, Field<MadSnakeScript.SnakeStates>(mad, "state"));
     }
 
     [Fact]

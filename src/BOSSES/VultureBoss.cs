@@ -99,6 +99,8 @@ public class VultureBoss : MonoBehaviour {
                 if (dist <= 0.5) { // Wait some time and then Attack
 
                     if (timer > 5) {
+                        invulnerable = true;
+                        hitCollider.enabled = false;
                         ChangeToAttack();
                         animator.SetBool("damaged", false);
                         animator.SetBool("tired", false);
@@ -189,21 +191,21 @@ public class VultureBoss : MonoBehaviour {
                 Instantiate(bone, transform.GetChild(0).position, Quaternion.Euler(0, 0, 180f));
                 break;
             case 3:
-                for (int i = 0; i < Random.Range(1, 3); i++) {
+                for (int i = 0, count = Random.Range(1, 3); i < count; i++) {
                     GameObject thrown = Instantiate(bone, transform.GetChild(0).position, Quaternion.Euler(0, 0, 180f)) as GameObject;
                     Vector2 upForce = new Vector2(Random.Range(-2, 2), 0);
                     thrown.GetComponent<Rigidbody2D>().AddForce(upForce, ForceMode2D.Impulse);
                 }
                 break;
             case 2:
-                for (int i = 0; i < Random.Range(1, 4); i++) {
+                for (int i = 0, count = Random.Range(1, 4); i < count; i++) {
                     GameObject thrown = Instantiate(bone, transform.GetChild(0).position, Quaternion.Euler(0, 0, 180f)) as GameObject;
                     Vector2 upForce = new Vector2(Random.Range(-3, 3), Random.Range(0, 2));
                     thrown.GetComponent<Rigidbody2D>().AddForce(upForce, ForceMode2D.Impulse);
                 }
                 break;
             case 1:
-                for (int i = 0; i < Random.Range(1, 5); i++) {
+                for (int i = 0, count = Random.Range(1, 5); i < count; i++) {
                     GameObject thrown = Instantiate(bone, transform.GetChild(0).position, Quaternion.Euler(0, 0, 180f)) as GameObject;
                     Vector2 upForce = new Vector2(Random.Range(-4, 4), Random.Range(-2, 2));
                     thrown.GetComponent<Rigidbody2D>().AddForce(upForce, ForceMode2D.Impulse);

@@ -126,7 +126,10 @@ public class MountainGoat : MonoBehaviour
         if (player.GetComponent<DeathScript>().hp < 1)
         {
             currentState = EnemyState.Patrol;
-            
+            playerSeen = new RaycastHit2D();
+            animator.SetBool("playerSeen", false);
+            animator.SetBool("prepare", false);
+            GetComponent<Rigidbody2D>().isKinematic = false;
         }
         else
         {
@@ -196,7 +199,7 @@ public class MountainGoat : MonoBehaviour
             }
             else
             {
-                transform.Translate(moveV * Time.deltaTime * 60);
+                transform.Translate(moveV);
             }
         }
     }
@@ -326,6 +329,7 @@ public class MountainGoat : MonoBehaviour
     {
         if (col.gameObject == player) //if collided with player
         {
+            lastSeen = player.transform.position; //chase where the player is
 
             if (transform.position.x >= player.transform.position.x && facingRight) //if player is to left
             {

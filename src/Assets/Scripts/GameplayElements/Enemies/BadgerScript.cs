@@ -205,7 +205,7 @@ public class BadgerScript : MonoBehaviour
 				state = States.HidingLava;
 			}
 		}
-		if (distanceToPlayer > 5f)
+		else if (distanceToPlayer > 5f)
 		{
 			timer = 1;
 			state = States.ThrowRocks;
@@ -303,7 +303,7 @@ public class BadgerScript : MonoBehaviour
 				state = States.HidingLava;
 			}
 		}
-		if (distanceToPlayer < 5f)
+		else if (distanceToPlayer < 5f)
 		{
 			timer = 1;
 			state = States.SlapPlayer;
@@ -344,7 +344,7 @@ public class BadgerScript : MonoBehaviour
 		{
 			
 			smallRock = Instantiate(instSmallRock, transform.position, Quaternion.identity) as GameObject;
-			float spawns = spawnLocations[Random.Range(0, 10)];
+			float spawns = spawnLocations[Random.Range(0, spawnLocations.Length)];
 			smallRock.transform.Rotate(new Vector3(0, 0, Random.Range(10, 90)));
 			smallRock.GetComponent<Rigidbody2D>().AddForce(new Vector2(spawns, 1f) * 15f, ForceMode2D.Impulse);
 			sRocks.Add(smallRock);

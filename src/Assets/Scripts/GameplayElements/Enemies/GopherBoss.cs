@@ -436,7 +436,7 @@ public class GopherBoss : MonoBehaviour
 			animator.SetTrigger("fade");
 			state = States.Hiding;
 		}
-		if (distanceToPlayer > 5f)
+		else if (distanceToPlayer > 5f)
 		{
 			state = States.ThrowRocks;
 			if (waiting == false)
@@ -444,7 +444,10 @@ public class GopherBoss : MonoBehaviour
 				StartCoroutine(WaitFor(.5f));
 			}
 		}
-		GetActionDown();
+		else
+		{
+			GetActionDown();
+		}
 	}
 
 	/// <summary>
@@ -493,7 +496,7 @@ public class GopherBoss : MonoBehaviour
 	{
 		for (int j = 0; j <= 5; j++)
 		{
-			float spawns = spawnLocations[Random.Range(0, 10)];
+			float spawns = spawnLocations[Random.Range(0, spawnLocations.Length)];
 			smallRock = Instantiate(instSmallRock, transform.position, Quaternion.identity, this.transform) as GameObject;
 			smallRock.transform.Rotate(new Vector3(0, 0, Random.Range(10, 90)));
 			smallRock.GetComponent<Rigidbody2D>().AddForce(new Vector2(spawns, 1f) * 15f, ForceMode2D.Impulse);

@@ -163,8 +163,8 @@ public class BearBoss : MonoBehaviour {
 				cam.StartShake (.4f, .1f);
 				hp--;
 				print (hp);
-				Difficulty ();
 				StartStun (hitStun, States.MoveToAttack);
+				Difficulty ();
 			}else{
 				states = States.MoveToAttack;
 			}

@@ -109,7 +109,7 @@ public class MadSnakeScript : MonoBehaviour {
 			canSee = true;
 			state = SnakeStates.Chasing;
 			distance = 10;
-			if (progression == StageState.Skulls || progression == StageState.Spiderweb || progression == StageState.End) {
+			if (progression == StageState.Skulls) {
 				BackToSurfaceState ();
 			} else if (progression == StageState.Spiderweb || progression == StageState.End) {
 				StopChasing ();
