@@ -102,5 +102,6 @@ public class FigureFlyingEnemy : MonoBehaviour
         x = 0;
         transform.position = route[x].position;
         speed = origSpeed;
+        wantedSpeed = origSpeed;
     }
 }

@@ -16,7 +16,8 @@ public class SpawnSmallRocks : MonoBehaviour {
 	void Update () {
 		
 		if (timer <= 0) {
-			for (int i = 0; i < Random.Range(minRocks, maxRocks); i++) {
+			float count = Random.Range(minRocks, maxRocks);
+			for (int i = 0; i < count; i++) {
 				spawnPoint = new Vector3(Random.Range(this.transform.position.x - 2f, this.transform.position.x + 2f), Random.Range(this.transform.position.y, this.transform.position.y));
 				rock = Instantiate(rockInstantiate, spawnPoint, Quaternion.identity) as GameObject;
 

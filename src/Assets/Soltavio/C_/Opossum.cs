@@ -205,6 +205,7 @@ public class Opossum : MonoBehaviour
             {
                 cSound.PlaySound(cSound.audioClips[0]); //play aggression yell sound
                 StopAllCoroutines();
+                animator.SetBool("turning", false);
                 state = oState.Chase;
                 chase = transform.position;
             }
@@ -314,6 +315,10 @@ public class Opossum : MonoBehaviour
         if (!GameManager.instance.invulnerable && !giveUp)
         {
             hit = Physics2D.Raycast(transform.position, Vector2.right * facing, 10f, player);
+        }
+        else
+        {
+            hit = new RaycastHit2D(); //an invulnerable or given-up player is not seen
         }
         Debug.DrawRay(transform.position, Vector3.right * 10f * facing, Color.red);
     }

@@ -26,7 +26,8 @@ public class SchoolOfFish : MonoBehaviour
         if (timer <= 0f) 
         {
             x = Random.Range(0, 2);
-            for(int i = 0; i < Random.Range(minFish, maxFish); i++) 
+            float count = Random.Range(minFish, maxFish);
+            for(int i = 0; i < count; i++) 
             {
                 spawnPoint = new Vector3(Random.Range(transform.position.x - 2, transform.position.x + 2), Random.Range(transform.position.y - 2, transform.position.y + 2));
                 fish = Instantiate(fishInstantiate[x], spawnPoint, Quaternion.identity) as GameObject;
