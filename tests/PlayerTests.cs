@@ -38,6 +38,7 @@ public class PlayerTests : Play
     [Fact]
     public void TheWhipHitsAnEnemyPicksUpACollectibleThenHoldsAnActionObjectUntilJump()
     {
+        player.transform.eulerAngles = new Vector3(0, 0, 3); // on a slope
         EnemyHit enemy = Thing("Bat", 2.5f, 0.5f, Program.Layer.Enemy, typeof(EnemyHit)).GetComponent<EnemyHit>();
         Program.Collectible(3, 0.5f);
         Host.Frame();
@@ -56,6 +57,21 @@ public class PlayerTests : Play
         Assert.IsType<ArmaAndSnake>(player.currentState);
         Assert.False(vine.Grabbed);
         Assert.False(player.snakeRope.activeSelf);
+    }
+
+    [Fact]
+    public void ASwingThrowHoldsNothingThatAnEarlierThrowInTheAirHit()
+    {
+        IsGrabbed vine = Thing("Vine", 2.5f, 4, Program.Layer.Action, typeof(IsGrabbed)).GetComponent<IsGrabbed>();
+        Thing("Ledge", 3.6f, 4, Program.Layer.Ground);
+        player.transform.position = new Vector3(0, 4);
+        Tap("Fire1");
+        Assert.True(Until(() => player.grounded, 2));
+        Seconds(0.5f);
+        Tap("Jump");
+        Seconds(0.2f);
+        Assert.IsNotType<SnakeHold>(player.currentState);
+        Assert.False(vine.Grabbed);
     }
 
     [Fact]

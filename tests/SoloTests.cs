@@ -107,7 +107,10 @@ public class SoloTests : Play
         SnakeSolo snake = SoloSnake(0, 4);
         Host.SetAxis("Horizontal", 1);
         Host.SetAxis("Vertical", 1);
-        Seconds(0.5f);
+        Time.timeScale = 0.5f; // two frames to a physics step
+        Seconds(1);
+        Assert.InRange(snake.GetComponent<Rigidbody2D>().velocity.x, 6, 8);
+        Time.timeScale = 1;
         Assert.True(snake.transform.position.x > 0.5f && snake.transform.position.y > 4.5f);
         Tap("Jump");
         Assert.False(snake.canDash);
@@ -158,7 +161,11 @@ public class SoloTests : Play
         Assert.False(arma.death.dying);
         Host.SetAxis("Horizontal", 0);
         Assert.Equal(new Vector3(6, 0.5f), arma.transform.position);
+        GameObject pebble = Make("Pebble", 6, 1, "Untagged", 0, typeof(Rigidbody2D));
+        pebble.Box<BoxCollider2D>(0.2f, 0.2f, false);
+        pebble.GetComponent<Rigidbody2D>().velocity = new Vector2(15, 5);
         Seconds(0.3f);
+        Assert.True(arma.state == States.Shooting && mouth.GetComponent<BoxCollider2D>().enabled);
         Tap("Jump");
         Assert.Equal(States.Curled, arma.state);
         Assert.True(arma.GetComponent<Rigidbody2D>().velocity.x > 10);

@@ -57,6 +57,7 @@ public class WorldTests : Play
         player.transform.position = new Vector3(8, 0.5f);
         Host.Frame(2);
         Assert.True(player.dS.dying);
+        EventManager.TriggerEvent("normal_death");
         Assert.Equal(0, player.dS.hp);
         Assert.Equal(5, GameManager.instance.lives);
         Assert.True(Until(() => !player.dS.dying, 5));
@@ -65,6 +66,15 @@ public class WorldTests : Play
         Assert.IsType<ArmaAndSnake>(player.currentState);
         Assert.Equal(new Vector3(10, 0.5f), log.transform.position);
         Assert.True(GameObject.Find("Main Camera").GetComponent<ScrollingCamera2D>().enabled);
+        log.Box<BoxCollider2D>(1, 1, false);
+        log.GetComponent<Rigidbody2D>().isKinematic = false;
+        Checkpoint(5);
+        Host.SetAxis("Horizontal", 1);
+        Assert.True(Until(() => player.dS.dying, 3));
+        Host.SetAxis("Horizontal", 0);
+        Assert.True(Until(() => !player.dS.dying, 5));
+        Assert.Equal(5, player.transform.position.x, 1);
+        Assert.False(log.GetComponent<Rigidbody2D>().isKinematic);
     }
 
     [Fact]

@@ -37,7 +37,7 @@ public class RespawnHandler : MonoBehaviour {
 					o.active = false;
 				}
 			} else {
-				return;
+				continue;
 			}
 		}
 	}

@@ -525,6 +525,7 @@ public class ArmaAndSnake : PlayerFormState {
         if (swingThrow)
         {
             hitSwing = Physics2D.Raycast(handPos, dir, 2f, player.swingMask);
+            hitEnemy = hitAction = new RaycastHit2D();
         }
         else
         {
@@ -566,7 +567,7 @@ public class ArmaAndSnake : PlayerFormState {
             }
         }
 
-        if ((hitEnemy && angle == 0) || (hitEnemy && angle == 180))
+        if ((hitEnemy && origAngle == 0) || (hitEnemy && origAngle == 180))
         {
             player.animator.SetBool("attack", false);
             HitEnemy();

@@ -90,6 +90,9 @@ public class DeathScript : MonoBehaviour {
 	}
 
 	public void Death (int deathIndex) {
+		if (dying) {
+			return;
+		}
 		origVolume = volume = GameManager.instance.sfx;			//Recoge el valor del volumen de los EFECTOS de GameManager y se lo da a la variable
 
 		player.animator.SetBool ("attack",false);

@@ -4,7 +4,10 @@ public class ShootTrigger : MonoBehaviour
 {
     void OnTriggerExit2D(Collider2D col)
     {
-        GetComponentInParent<ShootingArmaSolo>().player.GetComponent<SoloArmadillo>().state = States.Curled;
-        GetComponent<BoxCollider2D>().enabled = false;
+        if (col.gameObject == GetComponentInParent<ShootingArmaSolo>().player)
+        {
+            GetComponentInParent<ShootingArmaSolo>().player.GetComponent<SoloArmadillo>().state = States.Curled;
+            GetComponent<BoxCollider2D>().enabled = false;
+        }
     }
 }

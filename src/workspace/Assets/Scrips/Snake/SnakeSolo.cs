@@ -50,6 +50,11 @@ public class SnakeSolo : MonoBehaviour
         rigi.AddForce(moveVector * movementSpeed * 2, ForceMode2D.Impulse);
     }
 
+    void FixedUpdate()
+    {
+        Move();
+    }
+
     void Update()
     {
         animator.SetInteger("hp", ds.hp);
@@ -69,7 +74,6 @@ public class SnakeSolo : MonoBehaviour
         }
         moveHori = Input.GetAxis("Horizontal");
         moveVerti = Input.GetAxis("Vertical");
-        Move();
 
         if (Input.GetButtonDown("Jump"))
         {

@@ -33,5 +33,9 @@ public class RespawnScript : MonoBehaviour
         {
             kinematic = true;
         }
+        else
+        {
+            kinematic = false;
+        }
     }
 }
