@@ -73,7 +73,7 @@ public class HeatMeter : MonoBehaviour {
 			SlowIncreaseHeat ();
 		}
 
-		if (fill == 1f) {
+		if (fill == 1f && dead == false) {
 			EventManager.TriggerEvent ("burn_death");
 		}
 	}
@@ -120,6 +120,7 @@ public class HeatMeter : MonoBehaviour {
 	private void ResetMeter() {
 		fill = 0f;
 		dead = false;
+		fillMeter = true;
 
 	}
 

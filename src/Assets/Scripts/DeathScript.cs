@@ -72,11 +72,12 @@ public class DeathScript : MonoBehaviour {
 			cam.GetComponent<ScrollingCamera2D> ().enabled = false;
 			fade.BeginFade (0.75f);
 			yield return new WaitForSeconds (1.5f);
-			StartCoroutine (FadeSound (-80f));
+			StartCoroutine ("FadeSound", -80f);
 			yield return new WaitForSeconds (2f);
 			player.animator.SetBool ("dying", false);
 			fade.BeginFade (-1f);
-			StartCoroutine (FadeSound (0f));
+			StopCoroutine ("FadeSound");
+			StartCoroutine ("FadeSound", 0f);
 			player.snake.GetComponent<Rigidbody2D> ().isKinematic = false;
 			cam.GetComponent<ScrollingCamera2D> ().enabled = true;
 			Respawn ();

@@ -61,6 +61,7 @@ public class SnakeSwinging: PlayerFormState
         if (player.bounced == true)
         {
             player.ChangeState(new ArmaAndSnake(player));
+            return;
         }
 
         if (player.currentState is SnakeSwinging)
