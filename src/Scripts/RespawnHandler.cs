@@ -7,17 +7,7 @@ public class RespawnHandler : MonoBehaviour {
 	void Start () { 
 		respawnables = FindObjectsOfType(typeof(RespawnScript)) as RespawnScript[];  //Se le asignan los objetos de la escena que tienen RespawnScript
 
-			foreach (RespawnScript o in respawnables) {		//Recoge los objetos de la escena y guarda los valores iniciales de la escena en estos
-			if (o.gameObject.activeInHierarchy) {
-				o.CheckStatus ();
-				o.pos = o.transform.position;
-				if (o.gameObject.activeInHierarchy) {
-					o.active = true;
-				} else {
-					o.active = false;
-				}
-			}
-		}
+		GetRespawnPoints ();											//Recoge los objetos de la escena y guarda los valores iniciales de la escena en estos
 	} 
 
 
@@ -36,8 +26,6 @@ public class RespawnHandler : MonoBehaviour {
 				} else {
 					o.active = false;
 				}
-			} else {
-				continue;
 			}
 		}
 	}
