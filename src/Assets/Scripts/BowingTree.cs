@@ -32,6 +32,7 @@ public class BowingTree : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         grabbed = sA.active;
+        float rotation = Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z);
         if (grabbed && !played && !aS.isPlaying)
         {
             aS.Play();
@@ -42,14 +43,14 @@ public class BowingTree : MonoBehaviour {
         {
             if (grabbed == true)
             {
-                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) > minRotation)
+                if (rotation > minRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, -speed) * Time.deltaTime);
                 }
             }
             if (grabbed == false)
             {
-                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) < startRotation)
+                if (rotation < startRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, speed) * Time.deltaTime);
                     played = false;
@@ -60,14 +61,14 @@ public class BowingTree : MonoBehaviour {
         {
             if (grabbed == true)
             {
-                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) < minRotation)
+                if (rotation < minRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, speed) * Time.deltaTime);
                 }
             }
             if (grabbed == false)
             {
-                if (Mathf.DeltaAngle(0, parent.transform.localEulerAngles.z) > startRotation)
+                if (rotation > startRotation)
                 {
                     parent.transform.Rotate(new Vector3(0, 0, -speed) * Time.deltaTime);
                     played = false;
